@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AskRatingMenu : Menu {
+	public Text titleLabel;
+	public Text descriptionLabel;
+
+	public Text rateButtonText;
+	public Text noThanksButtonText;
+
+	public void OnRateClick(){
+		GameState.Instance.me.SetIsAskRating(1);
+
+		//Add 100 diamonds to award the user who made feedback
+		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + 100);
+
+		CloseMenu();
+
+		GameState.Instance.askedToOverwriteData = false;
+		GameState.Instance.SaveDataToServer(1, true);
+
+		Application.OpenURL("market://details?id=com.syderex.konbini");
+
+		GameState.Instance.me.SetShowRewardMsgForRating(2);
+		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, 100);
+	}
+
+	public void OnCloseClick(){
+		CloseMenu();
+	}
+
+	public override void CloseMenu(){
+		if(canClose) {
+			base.CloseMenu();
+
+			GameState.Instance.me.SetIsAskRating(1);
+			GameState.Instance.SaveDataToServer(0, true);
+		}
+	}
+
+	public void OnNoThanksClick(){
+		GameState.Instance.me.SetIsAskRating(1);
+		base.CloseMenu();
+		GameState.Instance.SaveDataToServer(0, true);
+	}
+
+	public void UpdateLocale(){
+		titleLabel.text = Language.Get("ENJOYING_APP") + "?";
+		descriptionLabel.text = string.Format(Language.Get("IF_ENJOY_PLEASE_RATE_RECEIVE_DIAMOND"), "\n\n");
+		rateButtonText.text = Language.Get("RATE_NOW");
+		noThanksButtonText.text = Language.Get("NO_THANKS");
+	}
+}
