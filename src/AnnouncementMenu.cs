@@ -39,7 +39,7 @@ public class AnnouncementMenu : Menu {
 	private void onShowAnnouncement(int index) {
 		if(index >= 0 && index < GameState.Instance.announcementConfigs.Count) {
 			currentAnnouncementIndex = index;
-			GameState.Instance.loadTexture(announcementTexture, GameState.Instance.announcementConfigs[currentAnnouncementIndex].attachmentUrl);
+			GameState.Instance.loadTexture(announcementTexture, GameState.Instance.announcementConfigs[currentAnnouncementIndex].attachmentUrl, false);
 			messageText.text = Language.Get("LOADING") + "...";
 			pageText.text = (currentAnnouncementIndex + 1) + "/" + GameState.Instance.announcementConfigs.Count;
 			if(currentAnnouncementIndex == 0) {

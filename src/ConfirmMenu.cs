@@ -18,7 +18,7 @@ public class ConfirmMenu : Menu {
 		switch (confirmType) {
 		case ConfirmMenuType.ConfirmCreation:
 			string genderStr;
-			if (itemId == (int)Gender.Male) {
+			if (itemId == GameState.MALE) {
 				genderStr = Language.Get("MALE");
 			} else {
 				genderStr = Language.Get("FEMALE");

@@ -38,7 +38,7 @@ public class CreationScene : Scene
         GameState.Instance.UpdateEnergyTickDisplayFunc = null;
         MenuManager.Instance.dayCompletedRewardMenu.OnMenuCloseFunc = null;
         MenuManager.Instance.syderexRewardMenu.OnMenuCloseFunc = null;
-        MenuManager.Instance.syderexRewardMenu.ShowGamenamiUIFunc = null;
+        MenuManager.Instance.syderexRewardMenu.ShowCalbeviaUIFunc = null;
         MenuManager.Instance.rankingWinMenu.OnMenuCloseFunc = null;
         MenuManager.Instance.friendsMenu.OnInvitedFriendCBFunc = null;
         MenuManager.Instance.gachaMenu.UpdateAvatarFunc = null;
@@ -51,14 +51,10 @@ public class CreationScene : Scene
         IAPManager.Instance.OnPurchasedFunc = null;
         ControlManager.Instance.OnMouseDownFunc = null;
         ControlManager.Instance.OnMouseUpFunc = null;
-        Gamenami.Instance.OnRetrieveServerData = null;
-        Gamenami.Instance.OnCloseFunc = null;
-        Gamenami.Instance.OnUserNotFoundErrorFunc = null;
-        Gamenami.Instance.OnNotifyCountUpdateFunc = null;
-
-        if (GameState.Instance.isInit) {
-            OnSceneReady();
-        }
+        Calbevia.Instance.OnRetrieveServerData = null;
+        Calbevia.Instance.OnCloseFunc = null;
+        Calbevia.Instance.OnUserNotFoundErrorFunc = null;
+        Calbevia.Instance.OnNotifyCountUpdateFunc = null;
     }
 
     public override void OnSceneReady() {

@@ -1088,7 +1088,7 @@ public class DaysScene : Scene {
 	public void DoAnnouncementButtonClick () {
 		if (GameState.Instance.retrieveAnnouncementEnum == GameState.RetrieveAnnouncementEnum.Retrieved) {
 			MenuManager.Instance.announcementMenu.ShowMenu();
-		} else if (GameState.Instance.retrieveAnnouncementEnum == GameState.RetrieveAnnouncementEnum.Uninitiated) {
+		} else if (GameState.Instance.retrieveAnnouncementEnum == GameState.RetrieveAnnouncementEnum.None) {
 			GameState.Instance.retrieveAnnouncementEnum = GameState.RetrieveAnnouncementEnum.Retrieving;
 			MenuManager.Instance.announcementMenu.ShowMenu();
 			MenuManager.Instance.BlockerHideAll(true, true);

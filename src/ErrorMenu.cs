@@ -17,7 +17,7 @@ public class ErrorMenu : Menu
 	public Text titleLabel, descriptionLabel, nextButtonText, nextButton2Text, supportButtonText;
 	public Button nextButton, nextButton2, supportButton;
 
-	public void ShowMenu(ErrorMsgType errorMsgType, string errorMsg)
+	public void ShowMenu(ErrorMsgType errorMsgType, string errorMsg = null)
 	{
 		bool isShowSupport = false;
 

@@ -171,7 +171,7 @@ public class GachaResultMenu : Menu
 								GooglePlayManager.instance.UnlockAchievementById(config.achievementKey);
 							}
 						}
-						GameState.Instance.SaveDataToServer(priority: 0, isSaveToDevice: false);
+						GameState.Instance.SaveDataToServer(0, true);
 					}
 				}
 			}
@@ -190,7 +190,7 @@ public class GachaResultMenu : Menu
 						&& GameState.Instance.me.GetGachaUnlockedCount() >= config.requireValue && !GameState.Instance.me.HasAchievement(configId))
 					{
 						GameState.Instance.me.SetAchievement(configId, false);
-						GameState.Instance.SaveDataToServer(priority: 0, isSaveToDevice: false);
+						GameState.Instance.SaveDataToServer(0, true);
 						isUnlockedNewAchievement = true;
 					}
 				}

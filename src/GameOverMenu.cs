@@ -168,7 +168,7 @@ public class GameOverMenu : Menu
 			HideMenu();
 
 			GameState.Instance.match3Scene.OnGameOverContinue();
-			GameState.Instance.SaveDataToServer(priority: 0, isSaveToDevice: true);
+			GameState.Instance.SaveDataToServer(0, true);
 
 			if (!GameState.Instance.me.hasRemovedAds && GameState.Instance.me.unlockedDay >= 5)
 			{

@@ -703,7 +703,7 @@ public partial class GameState : MonoBehaviour
 	}
 
 	// overwrite: 0 = no, 1 = yes
-	public void SaveDataToServer(int isOverwrite, bool isAutoSave) {
+	public void SaveDataToServer(int isOverwrite, bool isAutoSave = true) {
 		this.isAutoSave = isAutoSave;
 		ObscuredPrefs.Save();	// save local data first
 

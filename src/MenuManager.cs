@@ -159,15 +159,15 @@ public class MenuManager : MonoBehaviour {
 			}
 		}
 
-		if (GameState.Instance.retrieveExitBannerEnum == RetrieveExitBannerTypes.NOT_YET_RETRIEVED) {
+		if (GameState.Instance.retrieveExitBannerEnum == GameState.RetrieveExitBannerEnum.None) {
 			GameState.Instance.InitGameExitBannerData();
 		}
 
-		if (GameState.Instance.retrieveAnnouncementEnum == RetrieveAnnouncementTypes.NOT_YET_RETRIEVED) {
+		if (GameState.Instance.retrieveAnnouncementEnum == GameState.RetrieveAnnouncementEnum.None) {
 			GameState.Instance.InitAnnouncementData();
 		}
 
-		if (GameState.Instance.retrieveVersionEnum == RetrieveVersionTypes.NOT_YET_RETRIEVED) {
+		if (GameState.Instance.retrieveVersionEnum == GameState.RetrieveVersionEnum.None) {
 			GameState.Instance.RetrieveVersionData();
 		}
 

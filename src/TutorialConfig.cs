@@ -59,7 +59,7 @@ public class TutorialConfig
 		Color32 blockerColor, string candyTextureName, ArrowPointType arrowPointType, 
 		ArrowPointDirection arrowPointDirection, object pointData, int dialogueBgPosition,
 		string dialogueText, string tipText, int[,] currentTiles,
-		TilePoint[] clickableTiles, Dictionary <TilePoint, TileConfigId> spawnTiles, TileConfigId[] customerTiles)
+		TilePoint[] clickableTiles, Dictionary <TilePoint, TileConfigId> spawnTiles, TileConfigId[] customerTiles = null)
 	{
 		this.isShowTutorial = true;
 		this.showNextButton = showNextButton;

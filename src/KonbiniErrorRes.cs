@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a game server request fails.
+/// </summary>
+public delegate void KonbiniErrorRes();

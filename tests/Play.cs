@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the README's start does, with a new saved-game folder, and drives it with typed commands.
+static class Play
+{
+	public static string Fresh()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		return Restart();
+	}
+
+	public static string Restart()
+	{
+		Game.Launch();
+		return Do("wait 3");
+	}
+
+	public static string Do(params string[] commands)
+	{
+		return string.Concat(commands.Select(Game.Command));
+	}
+}
