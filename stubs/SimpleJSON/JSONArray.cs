@@ -19,7 +19,7 @@ namespace SimpleJSON
 				if (index >= 0 && index < list.Count) list[index] = value; else list.Add(value);
 			}
 		}
-		public override void Add(string key, JSONNode item) { list.Add(item ?? new JSONData("null", JSONData.Kind.Null)); }
+		internal override void Add(string key, JSONNode item) { list.Add(item ?? new JSONData("null", JSONData.Kind.Null)); }
 		public IEnumerator<JSONNode> GetEnumerator() { return list.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }
 		internal override void Write(StringBuilder sb)

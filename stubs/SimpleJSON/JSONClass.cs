@@ -14,7 +14,7 @@ namespace SimpleJSON
 			get { JSONNode n; return dict.TryGetValue(key, out n) ? n : new JSONLazyCreator(this, key); }
 			set { dict[key] = value ?? new JSONData("null", JSONData.Kind.Null); }
 		}
-		public override void Add(string key, JSONNode item) { this[key ?? Count.ToString()] = item; }
+		internal override void Add(string key, JSONNode item) { this[key ?? Count.ToString()] = item; }
 		internal override void Write(StringBuilder sb)
 		{
 			sb.Append('{');

@@ -31,7 +31,7 @@ namespace SimpleJSON
 			get { return !ReferenceEquals(made, null) ? made[index] : new JSONLazyCreator(null, null); }
 			set { Make(new JSONArray())[index] = value; }
 		}
-		public override void Add(string key, JSONNode item)
+		internal override void Add(string key, JSONNode item)
 		{
 			if (key == null) Make(new JSONArray()).Add(item); else Make(new JSONClass()).Add(key, item);
 		}

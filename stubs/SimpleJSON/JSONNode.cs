@@ -18,7 +18,7 @@ namespace SimpleJSON
 		public virtual int Count { get { return 0; } }
 		public virtual JSONNode this[string key] { get { return new JSONLazyCreator(null, null); } set { } }
 		public virtual JSONNode this[int index] { get { return new JSONLazyCreator(null, null); } set { } }
-		public virtual void Add(string key, JSONNode item) { }
+		internal virtual void Add(string key, JSONNode item) { }
 		public void Add(JSONNode item) { Add(null, item); }
 		internal virtual void Put(string value, JSONData.Kind kind) { }
 

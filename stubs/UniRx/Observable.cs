@@ -11,13 +11,7 @@ namespace UniRx
 			return new AnonymousObservable<long>(o =>
 			{
 				long n = 0;
-				MainThreadScheduler s = scheduler as MainThreadScheduler;
-				if (s != null) return s.SchedulePeriodic(period, () => o.OnNext(n++));
-				SerialDisposer d = new SerialDisposer();
-				Action tick = null;
-				tick = () => { d.Set(scheduler.Schedule(period, tick)); o.OnNext(n++); };
-				d.Set(scheduler.Schedule(period, tick));
-				return d;
+				return ((MainThreadScheduler)scheduler).SchedulePeriodic(period, () => o.OnNext(n++));
 			});
 		}
 

@@ -477,7 +477,8 @@ namespace UnityEngine
 			Component best = null;
 			foreach (var g in all)
 				foreach (var c in g.components)
-					if (!c.destroyed && c != self && t.IsInstanceOfType(c))
+					// a placeholder made for another field of the same component is not this field's object
+					if (!c.destroyed && c != self && t.IsInstanceOfType(c) && !(g.filled && g.transform.parent == self.transform))
 					{
 						if (!g.filled) return c;
 						if (best == null) best = c;
