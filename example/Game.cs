@@ -30,7 +30,7 @@ namespace Example
 
 		public static void Main(string[] args)
 		{
-			Launch();
+			if (args.Length > 0 && args[0] == "gndemo") LaunchPortalDemo(); else Launch();
 			Console.WriteLine("ready: wait SECONDS | tap X Y | tap NAME | drag X1 Y1 X2 Y2 | click Type.Method [arg] | key escape | show [NAME] | quit");
 			string line;
 			while ((line = Console.ReadLine()) != null)
@@ -57,6 +57,14 @@ namespace Example
 			}
 			Engine.Reset();
 			PlaceScene();
+			Engine.Step();
+		}
+
+		/// The portal's demo scene: an object carrying GnDemo and nothing else (the start's argument "gndemo").
+		public static void LaunchPortalDemo()
+		{
+			Engine.Reset();
+			new GameObject("GnDemo").AddComponent<GnDemo>();
 			Engine.Step();
 		}
 
@@ -164,6 +172,7 @@ namespace Example
 		{
 			if (type.IsEnum) return Enum.Parse(type, value, true);
 			if (type == typeof(string)) return value;
+			if (typeof(Component).IsAssignableFrom(type)) return GameObject.Find(value)?.GetComponent(type) ?? throw new ArgumentException("no active " + value);
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 		}
 

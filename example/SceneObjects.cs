@@ -19,6 +19,7 @@ namespace Example
 			{ "RankingPrizeMenu.rewardIcons", 3 }, { "RankingPrizeMenu.rewardAmountLabels", 3 }, { "WinMenu.stars", 3 },
 			{ "PurchaseZenyMenu.zenyAmountLabels", 3 }, { "PurchaseZenyMenu.diamondCostLabels", 3 },
 			{ "PurchaseDiamondMenu.diamondAmountLabels", 5 }, { "PurchaseDiamondMenu.priceLabels", 5 },
+			{ "UnlockDayMenu.sprites", 3 },
 		};
 
 		// before Fill: what sits on the same object in the scene, and the array lengths
@@ -35,6 +36,7 @@ namespace Example
 			match3.matchItemLayerMask = -1;
 			match3.grid.transform.localPosition = new Vector3(-2.5f, 2.5f, 0);
 			match3.grid.transform.localScale = Vector3.one / 116f;
+			foreach (Component icon in match3.powerupIcons) icon.transform.SetParent(Child(match3.uiPanel.transform, icon.name + "Holder"), false);
 			foreach (Transform holder in match3.customerManager.customerGameObjects)
 			{
 				Child(holder, "CustomerTransform").gameObject.AddComponent<SpriteRenderer>();
@@ -42,7 +44,29 @@ namespace Example
 				bubble.gameObject.AddComponent<SpriteRenderer>();
 				Child(bubble, "ItemTransform").gameObject.AddComponent<SpriteRenderer>();
 			}
+			// clips that play when their object is activated and call a method at their end (no Play call names them)
+			MenuManager menus = Find<MenuManager>(roots);
+			match3.goalManager.briefingPanel.AddComponent<ClipOnEnable>().method = "OnHideTweenCompleted";
+			match3.notifyPanel.gameObject.AddComponent<ClipOnEnable>().method = "OnNotifyHideTweenCompleted";
+			menus.gameOverMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
+			menus.errorMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
 			PlaceMap(Find<DaysScene>(roots));
+			// the stage sheet's powerup buttons carry their powerup
+			DayMenu dayMenu = Find<MenuManager>(roots).dayMenu;
+			dayMenu.bombPowerupButton.powerupConfigId = PowerupConfigId.BentoBomb;
+			dayMenu.threePowerupButton.powerupConfigId = PowerupConfigId.ThreePowerup;
+			// the settings menu: its sliders and checkbox call its handlers, its language buttons carry their language
+			SettingsMenu settings = Find<MenuManager>(roots).settingsMenu;
+			settings.musicSlider.onValueChanged.AddListener(v => settings.OnMusicValueChanged());
+			settings.soundSlider.onValueChanged.AddListener(v => settings.OnSoundValueChanged());
+			settings.notificationsCheckbox.onValueChanged.AddListener(v => settings.OnCheckboxClicked());
+			settings.JALocaleButton.localeConfigId = LocaleConfigId.Japanese;
+			settings.TWLocaleButton.localeConfigId = LocaleConfigId.ChineseTraditional;
+			settings.CNLocaleButton.localeConfigId = LocaleConfigId.ChineseSimplified;
+			settings.ESLocaleButton.localeConfigId = LocaleConfigId.Spanish;
+			settings.IDLocaleButton.localeConfigId = LocaleConfigId.Indonesian;
+			foreach (LocaleConfigId id in System.Enum.GetValues(typeof(LocaleConfigId)))
+				Child(Find<MenuManager>(roots).languageMenu.transform, id + "LanguageButton").gameObject.AddComponent<LanguageButton>().localeConfigId = id;
 		}
 
 		// Three areas of 100 stages, each a draggable panel of four parts; stages zigzag upwards.
@@ -115,5 +139,17 @@ namespace Example
 		{
 			return roots.SelectMany(r => r.GetComponents<T>()).First();
 		}
+	}
+
+	// An Animator's default clip: it plays when its object is activated and its last frame calls method
+	// (on the object or, as for the goal briefing, on the object holding the panel), unless the object
+	// is hidden before that.
+	class ClipOnEnable : MonoBehaviour
+	{
+		public string method;
+
+		void OnEnable() { Invoke("End", Animator.clipLength); }
+		void OnDisable() { CancelInvoke("End"); }
+		void End() { SendMessageUpwards(method, null, SendMessageOptions.DontRequireReceiver); }
 	}
 }

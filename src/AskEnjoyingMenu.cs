@@ -10,7 +10,7 @@ public class AskEnjoyingMenu : Menu {
 	public Text noButtonText;
 
 	public void OnYesButtonClicks(){
-		StartCoroutine (doShowRatingPage ());
+		GameState.Instance.StartCoroutine (doShowRatingPage ());
 	}
 	
 	IEnumerator doShowRatingPage(){
@@ -26,7 +26,7 @@ public class AskEnjoyingMenu : Menu {
 		yield return new WaitForSeconds(1.0f);
 		Application.OpenURL("market://details?id=com.syderex.konbini");
 		
-		GameState.Instance.me.SetShowRewardMsgForRating(2);
+		GameState.Instance.me.SetShowRewardMsgForRating(1);
 		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, 100);
 	}
 

@@ -11,7 +11,7 @@ public class AskFeedbackMenu : Menu {
 	public Text noButtonText;
 	
 	public void OnFeedbackButtonClicks(){
-		StartCoroutine(doShowFeedbackEmail());	
+		GameState.Instance.StartCoroutine(doShowFeedbackEmail());	
 	}
 
 	IEnumerator doShowFeedbackEmail(){

@@ -21,7 +21,7 @@ public class AskRatingMenu : Menu {
 
 		Application.OpenURL("market://details?id=com.syderex.konbini");
 
-		GameState.Instance.me.SetShowRewardMsgForRating(2);
+		GameState.Instance.me.SetShowRewardMsgForRating(1);
 		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, 100);
 	}
 

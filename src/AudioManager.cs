@@ -188,6 +188,7 @@ public class AudioManager : MonoBehaviour {
 	public void FadeInBgm(string bgm, float currentBgmVolume){
 		if(currentBgm == bgm){
 			//bgm already playing
+			StartCoroutine ("fadeInBgm");
 			return;
 		}
 		// Starting the fade at zero makes the new track begin silent.

@@ -134,7 +134,7 @@ public class ConfirmMenu : Menu {
 		CloseMenu();
 	}
 
-	public virtual void HideMenu () {
+	public override void HideMenu () {
 		base.HideMenu();
 		switch (confirmType) {
 		case ConfirmMenuType.ConfirmShowVideoAdContinueGame:

@@ -115,6 +115,37 @@ public class DaysScene : Scene {
 	}
 
 	// override public function
+	public override void StartScene () {
+		GameState.Instance.OnRetrieveFBFriendsFunc = RetrieveFBFriendsCB;
+		GameState.Instance.OnKonbiniLoginSuccessCBFunc = OnKonbiniLoginSuccess;
+		GameState.Instance.OnLoadServerDataFunc = OnLoadServerData;
+		GameState.Instance.UpdateZenyAmountDisplayFunc = UpdateZenyAmountDisplay;
+		GameState.Instance.UpdateDiamondAmountDisplayFunc = UpdateDiamondAmountDisplay;
+		GameState.Instance.UpdateEnergyAmountDisplayFunc = UpdateEnergyAmountDisplay;
+		GameState.Instance.UpdateEnergyTickDisplayFunc = UpdateEnergyTickDisplay;
+		MenuManager.Instance.dayCompletedRewardMenu.OnMenuCloseFunc = OnDayCompletedRewardMenuClose;
+		MenuManager.Instance.syderexRewardMenu.OnMenuCloseFunc = OnMenuCloseCheckTutorial;
+		MenuManager.Instance.syderexRewardMenu.ShowCalbeviaUIFunc = ShowCalbeviaUI;
+		MenuManager.Instance.rankingWinMenu.OnMenuCloseFunc = OnMenuCloseCheckTutorial;
+		MenuManager.Instance.rankingNotificationMenu.OnMenuCloseFunc = OnRankingNotificationMenuClose;
+		MenuManager.Instance.friendsMenu.OnInvitedFriendCBFunc = OnInvitedFriend;
+		MenuManager.Instance.gachaMenu.UpdateAvatarFunc = UpdateAvatar;
+		MenuManager.Instance.gachaMenu.HireGachaFunc = HireGacha;
+		MenuManager.Instance.purchaseDiamondMenu.DoFriendsButtonClickFunc = DoFriendsButtonClick;
+		MenuManager.Instance.confirmUpgradeMenu.OnConfirmUpgradeTileFunc = OnConfirmUpgradeTile;
+		MenuManager.Instance.confirmUpgradeMenu.OnConfirmUnlockTileFunc = OnConfirmUnlockTile;
+		MenuManager.Instance.videoRewardMenu.ClaimVideoAdGetGachaFunc = ClaimVideoAdGetGacha;
+		MenuManager.Instance.confirmMenu.OnPurchasePowerupFunc = OnPurchasePowerup;
+		IAPManager.Instance.OnPurchasedFunc = OnPurchased;
+		ControlManager.Instance.OnMouseDownFunc = OnMouseDownAt;
+		ControlManager.Instance.OnMouseUpFunc = OnMouseUpAt;
+		Calbevia.Instance.OnRetrieveServerData = GameState.Instance.OnCalbeviaRetrieveServerData;
+		Calbevia.Instance.OnCloseFunc = OnCalbeviaClose;
+		Calbevia.Instance.OnUserNotFoundErrorFunc = GameState.Instance.OnCalbeviaUserNotFound;
+		Calbevia.Instance.OnNotifyCountUpdateFunc = UpdateGnNotifyCount;
+		base.StartScene ();
+	}
+
 	public override void OnSceneReady () {
 		base.OnSceneReady();
 

@@ -524,7 +524,7 @@ public partial class GameState : MonoBehaviour
 	
 	private void RetrieveVersionDataError()
 	{
-		retrieveAnnouncementEnum = RetrieveAnnouncementEnum.None;
+		retrieveVersionEnum = RetrieveVersionEnum.None;
 	}
 
 	public void CheckShowAskUpdateMenu() {
@@ -953,7 +953,7 @@ public partial class GameState : MonoBehaviour
 			List<string> oldRankingSorted = null;
 			if( me.rankingDatas[me.rankingPortalId].score > 0 ) {
 				oldPlayerRankingScore = me.rankingDatas[me.rankingPortalId].score;
-				oldRankingSorted = me.rankingSorted;
+				oldRankingSorted = new List<string>(me.rankingSorted);
 				for (int a = 0; a < me.rankingSorted.Count; a++)
 				{
 					if (me.rankingSorted[a] == me.rankingPortalId)

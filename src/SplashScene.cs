@@ -4,8 +4,9 @@ using Holoville.HOTween;
 
 /// <summary>
 /// The first scene: the logo grows in while the game initialises. Once the logo tween has completed
-/// and GameState has called OnSceneReady, and no menu (e.g. the update prompt) is up, a player with
-/// no gender yet goes to character creation and any other player to the days map.
+/// and GameState has called OnSceneReady, and no menu (the language choice, asked for when the phone's
+/// language is none of the game's, or the update prompt) is up, a player with no gender yet goes to
+/// character creation and any other player to the days map.
 /// </summary>
 public class SplashScene : Scene
 {
@@ -50,6 +51,10 @@ public class SplashScene : Scene
 	private void OnLogoTweenComplete(TweenEvent data)
 	{
 		tweenCompleted = true;
+		if (GameState.Instance.askForLanguage)
+		{
+			MenuManager.Instance.languageMenu.ShowMenu();
+		}
 		GameState.Instance.CheckShowAskUpdateMenu();
 	}
 

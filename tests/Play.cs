@@ -10,6 +10,12 @@ using Xunit;
 // Starts the game as the README's start does, with a new saved-game folder, and drives it with typed commands.
 static class Play
 {
+	// Each test run starts with an empty game server (what it keeps goes to a new folder).
+	static Play()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N")));
+	}
+
 	public static string Fresh()
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
