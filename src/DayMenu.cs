@@ -138,7 +138,7 @@ public class DayMenu : Menu
 		dayLabel.gameObject.SetActive(true);
 
 		if (dayConfig.dayMode == DayMode.Frenzy ||
-			dayConfig.dayMode == DayMode.None)
+			dayConfig.dayMode == DayMode.Normal)
 		{
 			star1.gameObject.SetActive(true);
 			star2.gameObject.SetActive(true);

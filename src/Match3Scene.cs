@@ -91,6 +91,13 @@ public class Match3Scene : Scene {
 		matchItems = new List<MatchItem>();
 	}
 
+	public override void StartScene() {
+		GameState.Instance.OnRetrieveFBFriendsFunc = RetrieveFBFriendsCB;
+		MenuManager.Instance.confirmMenu.OnPurchasePowerupFunc = OnPurchasePowerup;
+		IAPManager.Instance.OnPurchasedFunc = OnPurchased;
+		base.StartScene();
+	}
+
 	public override void OnSceneReady() {
 		base.OnSceneReady();
 
@@ -138,6 +145,7 @@ public class Match3Scene : Scene {
 
 		isDoingCount = 0;
 		isPlaying = false;
+		hasStarted = false;
 		maxCombo = 0;
 
 		pumpkinMatchCount = 0;
@@ -537,6 +545,7 @@ public class Match3Scene : Scene {
 
 		foreach (var match in matchResult.matches) {
 			combo++;
+			maxCombo = Mathf.Max(maxCombo, combo);
 			int matchTileAmount = match.Value.Count;
 			for (int i = 0; i < matchTileAmount; i++) {
 				TilePoint matchTilePoint = match.Value[i];
