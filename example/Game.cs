@@ -192,7 +192,14 @@ namespace Example
 				foreach (Text text in o.GetComponents<Text>()) if (!string.IsNullOrEmpty(text.text)) parts.Add("\"" + text.text.Replace("\n", " ") + "\"");
 				foreach (Image image in o.GetComponents<Image>()) if (image.sprite != null) parts.Add("[" + image.sprite.name + "]");
 				foreach (SpriteRenderer sprite in o.GetComponents<SpriteRenderer>()) if (sprite.sprite != null) parts.Add("[" + sprite.sprite.name + "]");
-				if (parts.Count > 0) output.AppendLine(PathOf(o.transform) + ": " + string.Join(" ", parts));
+				if (parts.Count == 0) continue;
+				// where to tap a world object (a board cell, a stage on the map)
+				if (o.GetComponents<SpriteRenderer>().Length > 0 && o.GetComponents<BoxCollider>().Length > 0)
+				{
+					Vector3 at = Camera.main.WorldToScreenPoint(o.transform.position);
+					parts.Add(string.Format(CultureInfo.InvariantCulture, "at {0:0} {1:0}", at.x, at.y));
+				}
+				output.AppendLine(PathOf(o.transform) + ": " + string.Join(" ", parts));
 			}
 		}
 
