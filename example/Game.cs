@@ -31,7 +31,7 @@ namespace Example
 		public static void Main(string[] args)
 		{
 			if (args.Length > 0 && args[0] == "gndemo") LaunchPortalDemo(); else Launch();
-			Console.WriteLine("ready: wait SECONDS | tap X Y | tap NAME | drag X1 Y1 X2 Y2 | click Type.Method [arg] | key escape | show [NAME] | quit");
+			Console.WriteLine("ready: wait SECONDS | tap X Y | tap NAME | drag X1 Y1 X2 Y2 | click Type.Method [arg] | type NAME TEXT | key escape | show [NAME] | quit");
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
@@ -51,6 +51,7 @@ namespace Example
 				serverPort = GameServer.Start(port);
 				WWW.HostMap["gameserver.example"] = "127.0.0.1:" + serverPort;
 				WWW.HostMap["graph.syderex.example"] = "127.0.0.1:" + serverPort;
+				WWW.HostMap["graph.facebook.com"] = "127.0.0.1:" + serverPort;
 				Animator.enableEvent = "onShowMenuAnimationComplete";
 				Animator.clipEvents["MenuHide"] = "onCloseMenuAnimationComplete";
 				Animator.clipEvents["GachaResultMenuShow"] = "onShowMenuAnimationComplete";
@@ -111,6 +112,11 @@ namespace Example
 					case "click": Click(words[1], words.Length > 2 ? words[2] : null); break;
 					case "key":
 						Engine.PressKey(words[1] == "escape" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+						Engine.Step();
+						break;
+					case "type":
+						GameObject field = GameObject.Find(words[1]) ?? throw new ArgumentException("no active object named " + words[1]);
+						field.GetComponent<InputField>().text = string.Join(" ", words.Skip(2));
 						Engine.Step();
 						break;
 					case "show": Show(words.Length > 1 ? words[1] : null, output); break;

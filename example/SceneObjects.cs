@@ -65,6 +65,9 @@ namespace Example
 			settings.CNLocaleButton.localeConfigId = LocaleConfigId.ChineseSimplified;
 			settings.ESLocaleButton.localeConfigId = LocaleConfigId.Spanish;
 			settings.IDLocaleButton.localeConfigId = LocaleConfigId.Indonesian;
+			// the friends menu's search box filters as it is typed in
+			FriendsMenu friends = Find<MenuManager>(roots).friendsMenu;
+			friends.searchFriendInput.onValueChanged.AddListener(v => friends.OnSearchFriendTextChanged());
 			foreach (LocaleConfigId id in System.Enum.GetValues(typeof(LocaleConfigId)))
 				Child(Find<MenuManager>(roots).languageMenu.transform, id + "LanguageButton").gameObject.AddComponent<LanguageButton>().localeConfigId = id;
 		}
