@@ -51,6 +51,12 @@ namespace Example
 			menus.gameOverMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
 			menus.errorMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
 			PlaceMap(Find<DaysScene>(roots));
+			// what the tutorials point their arrow at, found by name
+			match3.goalManager.gameObject.name = "GameGoal";
+			Find<DaysScene>(roots).upgradeButton.name = "UpgradeButtonNav";
+			Find<DaysScene>(roots).outfitButton.name = "OutfitButtonNav";
+			menus.confirmUpgradeMenu.upgradeButton.name = "ConfirmUpgradeButton";
+			menus.gachaMenu.regularHireButton.name = "RegularHireButton";
 			// the stage sheet's powerup buttons carry their powerup
 			DayMenu dayMenu = Find<MenuManager>(roots).dayMenu;
 			dayMenu.bombPowerupButton.powerupConfigId = PowerupConfigId.BentoBomb;
