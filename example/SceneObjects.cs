@@ -33,6 +33,8 @@ namespace Example
 		public static void Place(List<GameObject> roots)
 		{
 			Match3Scene match3 = Find<Match3Scene>(roots);
+			DaysScene days = Find<DaysScene>(roots);
+			MenuManager menus = Find<MenuManager>(roots);
 			match3.matchItemLayerMask = -1;
 			match3.grid.transform.localPosition = new Vector3(-2.5f, 2.5f, 0);
 			match3.grid.transform.localScale = Vector3.one / 116f;
@@ -45,24 +47,23 @@ namespace Example
 				Child(bubble, "ItemTransform").gameObject.AddComponent<SpriteRenderer>();
 			}
 			// clips that play when their object is activated and call a method at their end (no Play call names them)
-			MenuManager menus = Find<MenuManager>(roots);
 			match3.goalManager.briefingPanel.AddComponent<ClipOnEnable>().method = "OnHideTweenCompleted";
 			match3.notifyPanel.gameObject.AddComponent<ClipOnEnable>().method = "OnNotifyHideTweenCompleted";
 			menus.gameOverMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
 			menus.errorMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
-			PlaceMap(Find<DaysScene>(roots));
+			PlaceMap(days);
 			// what the tutorials point their arrow at, found by name
 			match3.goalManager.gameObject.name = "GameGoal";
-			Find<DaysScene>(roots).upgradeButton.name = "UpgradeButtonNav";
-			Find<DaysScene>(roots).outfitButton.name = "OutfitButtonNav";
+			days.upgradeButton.name = "UpgradeButtonNav";
+			days.outfitButton.name = "OutfitButtonNav";
 			menus.confirmUpgradeMenu.upgradeButton.name = "ConfirmUpgradeButton";
 			menus.gachaMenu.regularHireButton.name = "RegularHireButton";
 			// the stage sheet's powerup buttons carry their powerup
-			DayMenu dayMenu = Find<MenuManager>(roots).dayMenu;
-			dayMenu.bombPowerupButton.powerupConfigId = PowerupConfigId.BentoBomb;
-			dayMenu.threePowerupButton.powerupConfigId = PowerupConfigId.ThreePowerup;
-			// the settings menu: its sliders and checkbox call its handlers, its language buttons carry their language
-			SettingsMenu settings = Find<MenuManager>(roots).settingsMenu;
+			menus.dayMenu.bombPowerupButton.powerupConfigId = PowerupConfigId.BentoBomb;
+			menus.dayMenu.threePowerupButton.powerupConfigId = PowerupConfigId.ThreePowerup;
+			// the settings menu: its sliders and checkbox call its handlers, its and the language menu's
+			// language buttons carry their language
+			SettingsMenu settings = menus.settingsMenu;
 			settings.musicSlider.onValueChanged.AddListener(v => settings.OnMusicValueChanged());
 			settings.soundSlider.onValueChanged.AddListener(v => settings.OnSoundValueChanged());
 			settings.notificationsCheckbox.onValueChanged.AddListener(v => settings.OnCheckboxClicked());
@@ -71,11 +72,11 @@ namespace Example
 			settings.CNLocaleButton.localeConfigId = LocaleConfigId.ChineseSimplified;
 			settings.ESLocaleButton.localeConfigId = LocaleConfigId.Spanish;
 			settings.IDLocaleButton.localeConfigId = LocaleConfigId.Indonesian;
-			// the friends menu's search box filters as it is typed in
-			FriendsMenu friends = Find<MenuManager>(roots).friendsMenu;
-			friends.searchFriendInput.onValueChanged.AddListener(v => friends.OnSearchFriendTextChanged());
 			foreach (LocaleConfigId id in System.Enum.GetValues(typeof(LocaleConfigId)))
-				Child(Find<MenuManager>(roots).languageMenu.transform, id + "LanguageButton").gameObject.AddComponent<LanguageButton>().localeConfigId = id;
+				Child(menus.languageMenu.transform, id + "LanguageButton").gameObject.AddComponent<LanguageButton>().localeConfigId = id;
+			// the friends menu's search box filters as it is typed in
+			FriendsMenu friends = menus.friendsMenu;
+			friends.searchFriendInput.onValueChanged.AddListener(v => friends.OnSearchFriendTextChanged());
 		}
 
 		// Three areas of 100 stages, each a draggable panel of four parts; stages zigzag upwards.
