@@ -30,9 +30,7 @@ public class MapTests : IDisposable
 		Me.SetAchievement(AchievementConfigId.Update219, true);
 		Me.SetZeny(zeny);
 		Me.SetDiamond(diamond);
-		string log = Play.Restart();
-		for (int n = 0; n < 10 && Menus.GetIsShowingMenu(); n++) log += Play.Do("key escape", "wait 1");
-		return log;
+		return Play.Restart() + Play.CloseMenus();
 	}
 
 	static bool Shown(Component menu) { return menu.gameObject.activeSelf; }

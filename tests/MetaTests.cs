@@ -26,9 +26,7 @@ public class MetaTests
 	static string Returning(int unlocked = 1)
 	{
 		Made(unlocked);
-		string log = Play.Restart();
-		for (int n = 0; n < 10 && Menus.GetIsShowingMenu(); n++) log += Play.Do("key escape", "wait 1");
-		return log;
+		return Play.Restart() + Play.CloseMenus();
 	}
 
 	// Signed in with Facebook through the friends button (the stand-in's profile: 10001 with friends 10002, 10003).
@@ -93,7 +91,7 @@ public class MetaTests
 		Assert.Equal(GameState.RetrieveVersionEnum.Retrieved, GameState.Instance.retrieveVersionEnum);
 		Assert.False(Showing(Menus.askUpdateMenu));
 		Assert.Contains("OpenURL: https://syderex.example/news/1", Play.Do("click AnnouncementMenu.OnAnnouncementClick"));
-		for (int n = 0; n < 10 && Menus.GetIsShowingMenu(); n++) Play.Do("key escape", "wait 1");
+		Play.CloseMenus();
 		Play.Do("key escape", "wait 1");
 		Assert.True(Showing(Menus.promoConfirmExitMenu));
 		Assert.Contains("OpenURL: https://syderex.example/games", Play.Do("click PromoConfirmExitMenu.OnDownloadClick"));

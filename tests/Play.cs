@@ -28,6 +28,14 @@ static class Play
 		return Do("wait 3");
 	}
 
+	// closes the menus that greet a returning player, by the back key
+	public static string CloseMenus()
+	{
+		string log = "";
+		for (int n = 0; n < 10 && MenuManager.Instance.GetIsShowingMenu(); n++) log += Do("key escape", "wait 1");
+		return log;
+	}
+
 	public static string Do(params string[] commands)
 	{
 		return string.Concat(commands.Select(Game.Command));
