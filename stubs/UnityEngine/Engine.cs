@@ -78,7 +78,6 @@ namespace UnityEngine
 		// ---- input (the host's side) ----
 		public static void SetMouse(Vector2 position, bool down) { Input.SetMouse(position, down); }
 		public static void PressKey(KeyCode key) { Input.PressKey(key); }
-		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
 		// ---- messages ----
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
