@@ -16,6 +16,8 @@ namespace Example
 	{
 		static readonly Assembly GameCode = typeof(GameState).Assembly;
 		static int serverPort = -1;
+		// the placed scene's roots: what is on screen hangs from them
+		static readonly List<GameObject> sceneRoots = new List<GameObject>();
 
 		// Scene roots, in the order Unity's scene would have them: the config collections first (their
 		// Awake fills the static tables), then the managers and scenes.
@@ -31,7 +33,7 @@ namespace Example
 		public static void Main(string[] args)
 		{
 			if (args.Length > 0 && args[0] == "gndemo") LaunchPortalDemo(); else Launch();
-			Console.WriteLine("ready: wait SECONDS | tap X Y | tap NAME | drag X1 Y1 X2 Y2 | click Type.Method [arg] | type NAME TEXT | key escape | show [NAME] | quit");
+			Console.WriteLine("ready: wait SECONDS | tap X Y | tap NAME | drag X1 Y1 X2 Y2 | click Type[#N].Method [arg] | type NAME VALUE | key escape | show [NAME] | quit");
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
@@ -65,7 +67,9 @@ namespace Example
 		public static void LaunchPortalDemo()
 		{
 			Engine.Reset();
-			new GameObject("GnDemo").AddComponent<GnDemo>();
+			sceneRoots.Clear();
+			sceneRoots.Add(new GameObject("GnDemo"));
+			sceneRoots[0].AddComponent<GnDemo>();
 			Engine.Step();
 		}
 
@@ -90,6 +94,8 @@ namespace Example
 			foreach (GameObject root in placed) Engine.Fill(root);
 			SceneObjects.Place(placed);
 			foreach (GameObject root in placed) root.SetActive(true);
+			sceneRoots.Clear();
+			sceneRoots.AddRange(placed);
 		}
 
 		public static string Command(string line)
@@ -116,7 +122,12 @@ namespace Example
 						break;
 					case "type":
 						GameObject field = GameObject.Find(words[1]) ?? throw new ArgumentException("no active object named " + words[1]);
-						field.GetComponent<InputField>().text = string.Join(" ", words.Skip(2));
+						string value = string.Join(" ", words.Skip(2));
+						Slider slider = field.GetComponents<Slider>().FirstOrDefault();
+						Toggle checkbox = field.GetComponents<Toggle>().FirstOrDefault();
+						if (slider != null) slider.value = Num(words, 2);
+						else if (checkbox != null) checkbox.isOn = bool.Parse(value);
+						else field.GetComponent<InputField>().text = value;
 						Engine.Step();
 						break;
 					case "show": Show(words.Length > 1 ? words[1] : null, output); break;
@@ -159,13 +170,18 @@ namespace Example
 			Engine.Step();
 		}
 
-		// What a scene-wired button does: call the handler on the active object of that type.
+		// What a scene-wired button does: call the handler on the active object of that type that is on
+		// screen, the first or (Type#N) the Nth in the order show lists them. The portal's own screen is
+		// its stand-in's.
 		static void Click(string target, string arg)
 		{
 			int dot = target.LastIndexOf('.');
-			Type type = GameCode.GetType(target.Substring(0, dot)) ?? throw new ArgumentException("no type " + target);
+			string[] typeAndNumber = target.Substring(0, dot).Split('#');
+			Type type = GameCode.GetType(typeAndNumber[0]) ?? typeof(Calbevia).Assembly.GetType(typeAndNumber[0]) ?? throw new ArgumentException("no type " + target);
+			int number = typeAndNumber.Length > 1 ? int.Parse(typeAndNumber[1]) : 1;
 			Component component = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-				.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? throw new ArgumentException("no active " + type.Name);
+				.Where(c => type.Assembly != GameCode || sceneRoots.Contains(c.transform.root.gameObject))
+				.ElementAtOrDefault(number - 1) ?? throw new ArgumentException("no active " + type.Name + (number > 1 ? " #" + number : ""));
 			MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				.Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1))
 				.FirstOrDefault() ?? throw new ArgumentException("no handler " + target);

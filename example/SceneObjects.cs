@@ -52,6 +52,11 @@ namespace Example
 			menus.gameOverMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
 			menus.errorMenu.gameObject.AddComponent<ClipOnEnable>().method = "OnShowTweenCompleted";
 			PlaceMap(days);
+			// each scene has its own resource bar (the filling linked Match3Scene's to the map's)
+			match3.resourcePanel = Child(match3.transform, "resourcePanel").gameObject.AddComponent<ResourcePanel>();
+			Engine.Fill(match3.resourcePanel.gameObject);
+			// the game-over menu's powerup count sits on its badge
+			menus.gameOverMenu.powerupAmountLabel.transform.SetParent(menus.gameOverMenu.amountBg.transform, false);
 			// what the tutorials point their arrow at, found by name
 			match3.goalManager.gameObject.name = "GameGoal";
 			days.upgradeButton.name = "UpgradeButtonNav";

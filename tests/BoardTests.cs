@@ -246,6 +246,7 @@ public class BoardTests
 		Assert.Contains("Share: Share - Stage 1: " + GameUtil.FormatInteger(score), Play.Do("click DayCompletedRewardMenu.CloseMenu", "wait 0.5", "click WinMenu.ShareHighScoreClick", "wait 3"));
 		Play.Do("click WinMenu.OnNextClick", "wait 1");
 		Assert.Equal(GameState.Instance.daysScene, GameState.Instance.currentScene);
+		Assert.Contains("zenyLabel: \"" + GameUtil.FormatInteger(zeny + score) + "\"", Shown("DaysScene/resourcePanel"));
 
 		Play.Restart();
 		Assert.Equal(1, GameState.Instance.me.unlockedDay);
@@ -286,6 +287,7 @@ public class BoardTests
 		SetBoard(Three);
 		Board.UpdateMovesLeft(1);
 		Play.Do(Swipe(2, 0, 2, 1), "wait 2");
+		Assert.DoesNotContain("powerupAmountLabel", Shown("MenuManager/gameOverMenu"));
 		Assert.False(MenuManager.Instance.gameOverMenu.continueButton.interactable);
 		Assert.False(MenuManager.Instance.gameOverMenu.watchVideoButton.interactable);
 		Play.Do("click GameOverMenu.OnRetryClick", "wait 0.5");

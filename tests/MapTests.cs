@@ -35,6 +35,9 @@ public class MapTests : IDisposable
 
 	static bool Shown(Component menu) { return menu.gameObject.activeSelf; }
 
+	// how a typed click names this one of the objects of its type
+	static string Nth<T>(T item) where T : Component { return typeof(T).Name + "#" + (Array.IndexOf(UnityEngine.Object.FindObjectsOfType<T>(), item) + 1); }
+
 	// a portal account of this test's own, so saves on the game server do not meet; the default again after the test
 	static void Portal() { Environment.SetEnvironmentVariable("CALBEVIA_ACCOUNT", "player" + Guid.NewGuid().ToString("N")); }
 	public void Dispose() { Environment.SetEnvironmentVariable("CALBEVIA_ACCOUNT", null); }
@@ -84,15 +87,14 @@ public class MapTests : IDisposable
 		Returning(9, 30000);
 		Play.Do("tap TileRoadBlock9");
 		Assert.True(Shown(Menus.upgradeMenu));
-		Menus.upgradeMenu.upgradePanels[TileConfigId.SteamedBun].OnUnlockButtonClick();
-		Play.Do("wait 1", "click ConfirmUpgradeMenu.OnUnlockClick", "wait 1");
+		// the rows from the top: Coffee, Onigiri, Cup Ramen, Juice, Sandwich, Steamed Bun, ...
+		Play.Do("click UpgradePanel#6.OnUnlockButtonClick", "wait 1", "click ConfirmUpgradeMenu.OnUnlockClick", "wait 1");
 		Assert.Equal(1, Me.GetTileLevel(TileConfigId.SteamedBun));
 		Assert.Equal("15,000", Days.resourcePanel.zenyLabel.text);
 		Assert.False(Days.tileRoadBlocks[9].gameObject.activeSelf);
 
 		int cost = TileCollection.tileConfigs[TileConfigId.Coffee].upgradeCost;
-		Menus.upgradeMenu.upgradePanels[TileConfigId.Coffee].OnUpgradeButtonClick();
-		Play.Do("wait 1", "click ConfirmUpgradeMenu.OnUpgradeClick", "wait 1", "click UpgradeMenu.OnCloseClick", "wait 1");
+		Play.Do("click UpgradePanel#1.OnUpgradeButtonClick", "wait 1", "click ConfirmUpgradeMenu.OnUpgradeClick", "wait 1", "click UpgradeMenu.OnCloseClick", "wait 1");
 		Assert.Equal(2, Me.GetTileLevel(TileConfigId.Coffee));
 		Assert.Equal(15000 - cost, Me.zeny);
 
@@ -129,15 +131,13 @@ public class MapTests : IDisposable
 		Assert.Equal("10,000", Menus.gachaMenu.zenyLabel.text);
 
 		Play.Do("click GachaResultMenu.OnClaimClick", "wait 1");
-		Menus.gachaMenu.gachaPanels[hired].OnGachaPanelClick();
-		Play.Do("click GachaMenu.OnEquipClick");
+		Play.Do("click " + Nth(Menus.gachaMenu.gachaPanels[hired]) + ".OnGachaPanelClick", "click GachaMenu.OnEquipClick");
 		Assert.Equal(hired, Me.GetCurrentGacha());
 		Assert.Equal("Materials/gachas/" + GachaCollection.gachaConfigs[hired].spriteName, Days.avatar.GetComponent<SpriteRenderer>().sprite.name);
 
 		Me.HireGacha(GachaConfigId.PartTimer);
 		int extra = Me.GetGachaCount(GachaConfigId.PartTimer) - 1;
-		Menus.gachaMenu.gachaPanels[GachaConfigId.PartTimer].OnGachaPanelClick();
-		Play.Do("click GachaMenu.OnSellClick", "click ConfirmMenu.OnYesClick", "wait 1");
+		Play.Do("click " + Nth(Menus.gachaMenu.gachaPanels[GachaConfigId.PartTimer]) + ".OnGachaPanelClick", "click GachaMenu.OnSellClick", "click ConfirmMenu.OnYesClick", "wait 1");
 		Assert.Equal(1, Me.GetGachaCount(GachaConfigId.PartTimer));
 		Assert.Equal(10000 + extra * 1000 * GachaCollection.gachaConfigs[GachaConfigId.PartTimer].rarity, Me.zeny);
 	}
@@ -170,9 +170,8 @@ public class MapTests : IDisposable
 		Assert.Equal(700, Me.diamond);
 		Assert.Equal("50,000", Days.resourcePanel.zenyLabel.text);
 
-		Play.Do("click PurchaseZenyMenu.OnCloseClick", "wait 1", "tap DaySprite12");
-		Menus.dayMenu.bombPowerupButton.OnPowerupClick();
-		Assert.Equal(1, Me.GetPowerup(PowerupConfigId.BentoBomb));
+		Play.Do("click PurchaseZenyMenu.OnCloseClick", "wait 1", "tap DaySprite12", "click PowerupItem#2.OnPowerupClick");
+		Assert.Equal(1, Me.GetPowerup(PowerupConfigId.ThreePowerup));
 		Assert.Equal("600", Days.resourcePanel.diamondLabel.text);
 
 		Play.Do("click DayMenu.OnCloseClick", "wait 1");
@@ -224,11 +223,7 @@ public class MapTests : IDisposable
 		Assert.Equal(3, Me.messageDatas.Count);
 		Assert.True(Days.newMessageIcon.gameObject.activeSelf);
 
-		foreach (MessagePanel panel in UnityEngine.Object.FindObjectsOfType<MessagePanel>().Where(p => p.gameObject.activeInHierarchy).ToList())
-		{
-			panel.OnTickButtonClick();
-			Play.Do("wait 1");
-		}
+		Play.Do("click MessagePanel.OnTickButtonClick", "wait 1", "click MessagePanel.OnTickButtonClick", "wait 1", "click MessagePanel.OnTickButtonClick", "wait 1");
 		Assert.Equal(30, Me.diamond);
 		Assert.Equal(new[] { "10002" }, Me.GetRoadBlockData(10));
 		Assert.True(Days.friendRoadBlocks[10].friendSprites[0].gameObject.activeSelf);
@@ -286,8 +281,11 @@ public class MapTests : IDisposable
 		Assert.Equal(AchievementCollection.achievementConfigs[AchievementConfigId.SignUpForKonbini].diamondAmount, Me.diamond);
 		Assert.False(Days.gnDiamondSprite.gameObject.activeSelf);
 
-		Calbevia.Instance.Close();
-		Play.Do("wait 1");
+		int diamond = Me.diamond;
+		Assert.Contains("not valid", Play.Do("click Calbevia.ClaimPromoCode MADEUP", "wait 1"));
+		Play.Do("click Calbevia.ClaimPromoCode WELCOME50", "wait 1", "key escape", "wait 1");
+		Assert.Equal(diamond + 50, Me.diamond);
+		Assert.Equal(GameUtil.FormatInteger(diamond + 50), Days.resourcePanel.diamondLabel.text);
 		Assert.False(Menus.GetIsShowingMenu());
 	}
 
@@ -334,8 +332,7 @@ public class MapTests : IDisposable
 		Assert.True(Shown(Menus.purchaseDiamondMenu));
 		Play.Do("click PurchaseDiamondMenu.OnCloseClick", "click GachaMenu.OnCloseClick", "wait 1", "click DaysScene.OnUpgradeButtonClick", "wait 1");
 
-		Menus.upgradeMenu.upgradePanels[TileConfigId.Espresso].OnUnlockButtonClick();
-		Play.Do("wait 1", "click ConfirmUpgradeMenu.OnUnlockClick", "wait 1");
+		Play.Do("click UpgradePanel#7.OnUnlockButtonClick", "wait 1", "click ConfirmUpgradeMenu.OnUnlockClick", "wait 1");
 		Assert.True(Shown(Menus.purchaseZenyMenu));
 		Play.Do("click PurchaseZenyMenu.OnCloseClick", "click ConfirmUpgradeMenu.OnCloseClick", "click UpgradeMenu.OnCloseClick", "wait 1");
 

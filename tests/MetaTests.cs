@@ -119,17 +119,15 @@ public class MetaTests
 	{
 		Returning();
 		Play.Do("click DaysScene.OnSettingsButtonClick", "wait 1");
-		SettingsMenu settings = Menus.settingsMenu;
-		settings.musicSlider.value = 0.3f;
-		settings.soundSlider.value = 0.2f;
-		settings.notificationsCheckbox.isOn = false;
-		string log = Play.Do("click SettingsMenu.OnLanguageSelected JALocaleButton", "click SettingsMenu.OnCloseClick", "wait 1");
+		string log = Play.Do("type musicSlider 0.3", "type soundSlider 0.2", "type notificationsCheckbox false",
+			"click SettingsMenu.OnLanguageSelected JALocaleButton", "show MenuManager/settingsMenu", "click SettingsMenu.OnCloseClick", "wait 1");
 		Assert.Equal(0.3f, AudioManager.Instance.bgmVolume);
 		Assert.Equal(0.2f, AudioManager.Instance.sfxVolume);
 		Assert.Equal(0.3f, SaveManager.GetMusicVolume(""));
 		Assert.False(SaveManager.GetEnableNotifications(""));
 		Assert.Equal(LocaleConfigId.Japanese, SaveManager.GetPlayerLocale(""));
 		Assert.Contains("Calbevia: language JA", log);
+		Assert.Contains("titleLabel: \"設定\"", log);
 	}
 
 	[Fact]
@@ -219,6 +217,7 @@ public class MetaTests
 		string log = Play.Do("wait 1");
 		Assert.Contains("Calbevia: logged in", log);
 		Assert.Contains("Calbevia: games page", log);
+		Assert.Contains("login to Facebook", Play.Do("click Calbevia.LoginWithFacebook", "wait 1"));
 		Assert.Contains("Calbevia: portal closed", Play.Do("key escape"));
 	}
 

@@ -3,10 +3,15 @@
  * with no token yet, logs in the local account (env CALBEVIA_ACCOUNT, default "player"; the token is
  * derived from it) and calls OnLoginFunc on the frame loop. RetrieveServerData loads the portal
  * data (notify count = rewards waiting) and calls OnRetrieveServerData. The free-gcoins page lets
- * the player claim the rewards the game set redeemable (OnClaimRewardFunc per reward).
+ * the player claim the rewards the game set redeemable (OnClaimRewardFunc per reward). While the
+ * portal is open, its screen takes a promo code (checked against promo-codes.json, each code's amount
+ * and unit go to OnClaimPromoCodeFunc) and logs in with Facebook through the Facebook stand-in
+ * (OnCalbeviaFBLoginFunc). Its purchases stay unpaid: OnPurchaseFunc is never called.
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 public enum GnDisplayMode
@@ -139,6 +144,37 @@ public class Calbevia : MonoBehaviour
 				Debug.Log("Calbevia: reward " + id + " claimed");
 				if (OnClaimRewardFunc != null) OnClaimRewardFunc(id);
 			}
+		});
+	}
+
+	// The portal screen's promo code box (a logged-in player).
+	public void ClaimPromoCode(string code)
+	{
+		if (!isOpen || string.IsNullOrEmpty(token)) {
+			Debug.Log("Calbevia: the portal is not open");
+			return;
+		}
+		JsonObject codes = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Calbevia", "promo-codes.json"))).AsObject();
+		JsonNode promo = codes[code];
+		if (promo == null) {
+			Debug.Log("Calbevia: promo code " + code + " is not valid");
+			return;
+		}
+		Debug.Log("Calbevia: promo code " + code + " gives " + promo["amount"] + " " + promo["unit"]);
+		ServiceLoop.Later(() => {
+			if (OnClaimPromoCodeFunc != null) OnClaimPromoCodeFunc((int) promo["amount"], (string) promo["unit"]);
+		});
+	}
+
+	// The portal screen's Facebook button.
+	public void LoginWithFacebook()
+	{
+		if (!isOpen) {
+			Debug.Log("Calbevia: the portal is not open");
+			return;
+		}
+		FB.Login("public_profile,user_friends", result => {
+			if (OnCalbeviaFBLoginFunc != null) OnCalbeviaFBLoginFunc();
 		});
 	}
 }
