@@ -32,6 +32,7 @@ public class AnnouncementMenu : Menu {
 			} else {
 				messageText.text = string.Empty;
 			}
+			messageText.gameObject.SetActive(true);
 		}
 		base.ShowMenu();
 	}

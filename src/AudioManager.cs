@@ -130,7 +130,7 @@ public class AudioManager : MonoBehaviour {
 		// One-shot objects are destroyed after the clip's length; looping ones keep playing.
 		if (!loop) {
 			audioSource.PlayOneShot (audioSource.clip);
-			Destroy (gameObj, audioSource.clip.length);
+			Destroy (gameObj, audioSource.clip != null ? audioSource.clip.length : 0f);
 		}else {
 			audioSource.Play ();
 		}

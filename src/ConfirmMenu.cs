@@ -105,6 +105,11 @@ public class ConfirmMenu : Menu {
 			ConfirmSellGacha();
 			HideMenu();
 			break;
+		case ConfirmMenuType.ConfirmRegularHire:
+		case ConfirmMenuType.ConfirmSpecialHire:
+			HideMenu();
+			GameState.Instance.daysScene.HireGacha(confirmType);
+			break;
 		case ConfirmMenuType.ConfirmShowVideoAdContinueGame:
 			HideMenu();
 			GameState.Instance.match3Scene.ShowVideoAdToContinueGame();

@@ -252,7 +252,7 @@ public class DayCollection : MonoBehaviour {
 		dayConfigs.Add (240, new DayConfig (new GoalConfig (GoalConfigId.Tile, 34, 1, 35), DayMode.Normal, 15, 10900, 16400, 21800));
 		dayConfigs.Add (241, new DayConfig (new GoalConfig (GoalConfigId.Score, 11000), DayMode.Normal, 15, 11000, 16400, 21900));
 		dayConfigs.Add (242, new DayConfig (new GoalConfig (GoalConfigId.Tile, 34, 2, 4), DayMode.Normal, 15, 11000, 16500, 22000));
-		dayConfigs.Add (243, new DayConfig (new GoalConfig (GoalConfigId.Score, 6200), DayMode.Normal, 15, 11100, 16600, 22100));
+		dayConfigs.Add (243, new DayConfig (new GoalConfig (GoalConfigId.Score, 11100), DayMode.Normal, 15, 11100, 16600, 22100));
 		dayConfigs.Add (244, new DayConfig (new GoalConfig (GoalConfigId.Score, 6750), DayMode.Frenzy, 45, 6750, 9400, 12500));
 		dayConfigs.Add (245, new DayConfig (new GoalConfig (GoalConfigId.Tile, 23, 1, 36), DayMode.Normal, 15, 11200, 16700, 22300));
 		dayConfigs.Add (246, new DayConfig (new GoalConfig (GoalConfigId.Score, 11200), DayMode.Normal, 15, 11200, 16800, 22400));
@@ -287,7 +287,7 @@ public class DayCollection : MonoBehaviour {
 		dayConfigs.Add (275, new DayConfig (new GoalConfig (GoalConfigId.Tile, 26, 2, 3), DayMode.Normal, 15, 12700, 19000, 25300));
 		dayConfigs.Add (276, new DayConfig (new GoalConfig (GoalConfigId.Score, 12700), DayMode.Normal, 15, 12700, 19100, 25400));
 		dayConfigs.Add (277, new DayConfig (new GoalConfig (GoalConfigId.Tile, 16, 1, 7), DayMode.Normal, 15, 12800, 19100, 25500));
-		dayConfigs.Add (278, new DayConfig (new GoalConfig (GoalConfigId.Score, 7900), DayMode.Normal, 15, 12800, 19200, 25600));
+		dayConfigs.Add (278, new DayConfig (new GoalConfig (GoalConfigId.Score, 12800), DayMode.Normal, 15, 12800, 19200, 25600));
 		dayConfigs.Add (279, new DayConfig (new GoalConfig (GoalConfigId.Customer, -1, 43), DayMode.Normal, 15, 16100, 24100, 32125, TileConfigId.KatsuSandwich));
 		dayConfigs.Add (280, new DayConfig (new GoalConfig (GoalConfigId.Tile, 38, 1, 39), DayMode.Normal, 15, 12900, 19400, 25800));
 		dayConfigs.Add (281, new DayConfig (new GoalConfig (GoalConfigId.Score, 13000), DayMode.Normal, 15, 13000, 19400, 25900));
@@ -317,7 +317,7 @@ public class DayCollection : MonoBehaviour {
 		dayConfigs.Add (100005, new DayConfig (new GoalConfig (GoalConfigId.Score, 2750), DayMode.Roadblock, 25, 2750, 2750, 2750, 60));
 		dayConfigs.Add (100006, new DayConfig (new GoalConfig (GoalConfigId.Score, 3000), DayMode.Roadblock, 25, 3000, 3000, 3000, 70));
 		dayConfigs.Add (100007, new DayConfig (new GoalConfig (GoalConfigId.Score, 3250), DayMode.Roadblock, 25, 3250, 3250, 3250, 80));
-		dayConfigs.Add (100008, new DayConfig (new GoalConfig (GoalConfigId.Score, 3500), DayMode.Roadblock, 25, 3500, 3500, 1500, 90));
+		dayConfigs.Add (100008, new DayConfig (new GoalConfig (GoalConfigId.Score, 3500), DayMode.Roadblock, 25, 3500, 3500, 3500, 90));
 		dayConfigs.Add (100009, new DayConfig (new GoalConfig (GoalConfigId.Score, 3750), DayMode.Roadblock, 25, 3750, 3750, 3750, 110));
 		dayConfigs.Add (100010, new DayConfig (new GoalConfig (GoalConfigId.Score, 4000), DayMode.Roadblock, 25, 4000, 4000, 4000, 120));
 		dayConfigs.Add (100011, new DayConfig (new GoalConfig (GoalConfigId.Score, 4250), DayMode.Roadblock, 25, 4250, 4250, 4250, 130));

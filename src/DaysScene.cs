@@ -503,7 +503,7 @@ public class DaysScene : Scene {
 			}
 		} else if (isMouseDown) {
 			if (hits.Length > 0) {
-				if (((Vector2)hits[0].point - this.mouseDownPosition).magnitude > 5){
+				if (((Vector2)position - this.mouseDownPosition).magnitude > 5){
 					Vector3 oldPosition = this.currentPosition;
 					this.currentPosition = position;
 					Vector3 jumpPixels = this.currentPosition - oldPosition;
@@ -574,9 +574,12 @@ public class DaysScene : Scene {
 		if (newPanelIndex == 0) {
 			currentMapPanels = map1Panels;
 			currentMapObjectHolders = map1ObjectHolders;
-		} else {
+		} else if (newPanelIndex == 1) {
 			currentMapPanels = map2Panels;
 			currentMapObjectHolders = map2ObjectHolders;
+		} else {
+			currentMapPanels = map3Panels;
+			currentMapObjectHolders = map3ObjectHolders;
 		}
 
 		int draggableCount = draggablePanelTransforms.Length;

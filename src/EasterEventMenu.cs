@@ -99,7 +99,7 @@ public class EasterEventMenu : Menu
 			countdownLabel.text = string.Format(Language.Get("TIME_LEFT"), GameUtil.GetTimeLeft(GameState.Instance.tempEasterTimeLeft));
 		}
 
-		GameState.Instance.me.SetLastShownCandyCaneTime(GameUtil.CurrentTimestamp());
+		GameState.Instance.me.SetLastShownEasterTime(GameUtil.CurrentTimestamp());
 		GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 
 		base.ShowMenu();

@@ -44,7 +44,7 @@ public class FriendPanel : MonoBehaviour {
 
 		if (dict.TryGetValue ("error", out data))
 		{
-			// error
+			MenuManager.Instance.errorMenu.ShowMenu(ErrorMsgType.FacebookError, result.Text);
 		}
 		else if (dict.TryGetValue ("to", out data))
 		{

@@ -54,6 +54,7 @@ public class GachaResultMenu : Menu
 			}
 		}
 
+		shareButton.interactable = true;
 		if (TutorialManager.Instance.currentTutorial == 21)
 		{
 			shareButton.interactable = false;

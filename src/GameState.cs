@@ -617,9 +617,12 @@ public partial class GameState : MonoBehaviour
 		
 		WWW www = new WWW(url);
 		yield return www;
+		if (www.error != null) {
+			yield break;
+		}
 		
 		Texture2D texture = null;
-		texture = new Texture2D(image.texture.width, image.texture.height, TextureFormat.ETC_RGB4, false);
+		texture = new Texture2D(2, 2, TextureFormat.ETC_RGB4, false);
 		www.LoadImageIntoTexture(texture);
 		
 		if (!textures.ContainsKey(url)) {
@@ -818,7 +821,7 @@ public partial class GameState : MonoBehaviour
 				OnPingFailFunc();
 			}
 		} else {
-			ping = new UnityEngine.Ping("https://google.com");
+			ping = new UnityEngine.Ping("8.8.8.8");
 			pingStartTime = Time.time;
 		}
 	}
@@ -1186,11 +1189,11 @@ public partial class GameState : MonoBehaviour
 	}
 
 	private void InitEasterTimer() {
-		Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale).Where(x => tempCandyCaneTimeLeft >= 0).Subscribe(x =>
+		Observable.Interval(TimeSpan.FromSeconds(1), Scheduler.MainThreadIgnoreTimeScale).Where(x => tempEasterTimeLeft >= 0).Subscribe(x =>
 		                                                                                                                                  {
-			tempCandyCaneTimeLeft--;
+			tempEasterTimeLeft--;
 			
-			if (tempCandyCaneTimeLeft >= 0) {
+			if (tempEasterTimeLeft >= 0) {
 				if(MenuManager.Instance.easterEventMenu.gameObject.activeSelf) {
 					MenuManager.Instance.easterEventMenu.countdownLabel.text = string.Format(Language.Get("TIME_LEFT"), GameUtil.GetTimeLeft(tempEasterTimeLeft)); 	
 				}

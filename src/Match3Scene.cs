@@ -448,7 +448,7 @@ public class Match3Scene : Scene {
 						renderer.sprite = tileSprite;
 						renderer.gameObject.SetActive(true);
 
-						if (matchItem.tile.tileConfigId == TileConfigId.Pumpkin || matchItem.tile.tileConfigId == TileConfigId.CandyCane) {
+						if (matchItem.tile.tileConfigId == TileConfigId.Pumpkin || matchItem.tile.tileConfigId == TileConfigId.CandyCane || matchItem.tile.tileConfigId == TileConfigId.EasterEgg) {
 							matchItem.ShowFlashEffect();
 						}
 

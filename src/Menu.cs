@@ -40,7 +40,7 @@ public class Menu : MonoBehaviour
 	{
 		canClose = true;
 
-		if (animator.enabled && isAppearFromTop)
+		if (animator != null && animator.enabled && isAppearFromTop)
 		{
 			GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 2000);
 		}

@@ -89,7 +89,8 @@ public class MessagePanel : MonoBehaviour
         NetworkManager.CallServerPost(
             "inbox/send",
 			form,
-            SendAgreeToHelpMessageCB
+            SendAgreeToHelpMessageCB,
+            GameState.Instance.OnNoInternet
             );
     }
 
@@ -105,7 +106,8 @@ public class MessagePanel : MonoBehaviour
 		NetworkManager.CallServerPost(
 			"inbox/send",
 			form,
-			SendAgreeToHelpMessageCB
+			SendAgreeToHelpMessageCB,
+			GameState.Instance.OnNoInternet
 			);
 	}
 
@@ -256,17 +258,17 @@ public class MessagePanel : MonoBehaviour
         switch (messageData.messageDataType)
         {
 			case MessageDataType.ROADBLOCK_ACCEPT:
-				descriptionLabel.text = string.Format(Language.Get("ACCEPT_FRIEND_HELP_MSG"), friend.name);
+				descriptionLabel.text = string.Format(Language.Get("ACCEPT_FRIEND_HELP_MSG"), friend != null ? friend.name : string.Empty);
 				break;
 			case MessageDataType.ROADBLOCK_REQUEST:
-				descriptionLabel.text = string.Format(Language.Get("ACCEPT_HELP_FRIEND_MSG"), friend.name);
+				descriptionLabel.text = string.Format(Language.Get("ACCEPT_HELP_FRIEND_MSG"), friend != null ? friend.name : string.Empty);
 				break;
 
 			case MessageDataType.ENERGY_ACCEPT:
-				descriptionLabel.text = string.Format(Language.Get("ACCEPT_RECEIVE_ENERGY_MSG"), friend.name);
+				descriptionLabel.text = string.Format(Language.Get("ACCEPT_RECEIVE_ENERGY_MSG"), friend != null ? friend.name : string.Empty);
 				break;
 			case MessageDataType.ENERGY_REQUEST:
-				descriptionLabel.text = string.Format(Language.Get("ACCEPT_SEND_ENERGY_MSG"), friend.name);
+				descriptionLabel.text = string.Format(Language.Get("ACCEPT_SEND_ENERGY_MSG"), friend != null ? friend.name : string.Empty);
 				break;
 
 			case MessageDataType.GIVE_DIAMONDS:
@@ -306,7 +308,10 @@ public class MessagePanel : MonoBehaviour
 		}
 		else
 		{
-	        GameState.Instance.loadTexture(iconSprite, GameState.Instance.installedFriends[messageData.friendId].pictureURL, false);
+			if (friend != null)
+			{
+		        GameState.Instance.loadTexture(iconSprite, friend.pictureURL, false);
+			}
 			crossButton.gameObject.SetActive(true);
 		}
     }

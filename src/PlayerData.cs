@@ -145,6 +145,7 @@ public class PlayerData
 		InitRankingRewardDatas();
 		InitLastShownPumpkinTime();
 		InitLastShownCandyCaneTime();
+		InitLastShownEasterTime();
 
 		InitEnergyRequests();
 
@@ -766,7 +767,7 @@ public class PlayerData
 						return true;
 					}
 					else {
-						return false;
+						continue;
 					}
 				}
 				else {

@@ -253,6 +253,10 @@ public class SaveManager : MonoBehaviour
 			string invitedFriendsString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_INVITED_FRIENDS);
 			result[KEY_PLAYER_INVITED_FRIENDS] = JSON.Parse(invitedFriendsString).AsArray;
 		}
+		if(ObscuredPrefs.HasKey(localSaveId + KEY_PLAYER_OUTFITS)){
+			string playerOutfitsString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_OUTFITS);
+			result[KEY_PLAYER_OUTFITS] = JSON.Parse(playerOutfitsString).AsArray;
+		}
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_PLAYER_GACHAS)){
 			string gachaString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_GACHAS);
 			result[KEY_PLAYER_GACHAS] = JSON.Parse(gachaString).AsArray;
@@ -604,9 +608,9 @@ public class SaveManager : MonoBehaviour
 		if (data[KEY_PLAYER_ENERGY] != null)
 		{
 			int cloudAmount = data[KEY_PLAYER_ENERGY].AsInt;
-			// The local amount is read straight from ObscuredPrefs rather than through
-			// GetPlayerEnergy, so that getter's fallback of 5 does not apply here.
-			int currentStoredAmount = ObscuredPrefs.GetInt(localSaveId + KEY_PLAYER_ENERGY);
+			// The local amount is read through GetPlayerEnergy, so a slot that never stored
+			// energy counts as that getter's fallback of 5.
+			int currentStoredAmount = GetPlayerEnergy(localSaveId);
 			int amountToSave = Mathf.Min(cloudAmount, currentStoredAmount);
 			ObscuredPrefs.SetInt(localSaveId + KEY_PLAYER_ENERGY, amountToSave);
 		}
@@ -970,7 +974,7 @@ public class SaveManager : MonoBehaviour
 	
 	public static void SetLastShownPumpkinTime(string localSaveId, int lastShownPumpkinTIme)
 	{
-		ObscuredPrefs.SetLong(localSaveId + KEY_LAST_SHOWN_PUMPKIN_TIME, lastShownPumpkinTIme);
+		ObscuredPrefs.SetInt(localSaveId + KEY_LAST_SHOWN_PUMPKIN_TIME, lastShownPumpkinTIme);
 	}
 
 	public static int GetLastShownCandyCaneTime(string localSaveId)
@@ -984,7 +988,7 @@ public class SaveManager : MonoBehaviour
 	
 	public static void SetLastShownCandyCaneTime(string localSaveId, int lastShownCandyCaneTIme)
 	{
-		ObscuredPrefs.SetLong(localSaveId + KEY_LAST_SHOWN_CANDY_CANE_TIME, lastShownCandyCaneTIme);
+		ObscuredPrefs.SetInt(localSaveId + KEY_LAST_SHOWN_CANDY_CANE_TIME, lastShownCandyCaneTIme);
 	}
 
 	public static int GetLastShownEasterTime(string localSaveId)
@@ -998,7 +1002,7 @@ public class SaveManager : MonoBehaviour
 	
 	public static void SetLastShownEasterTime(string localSaveId, int lastShownEasterTIme)
 	{
-		ObscuredPrefs.SetLong(localSaveId + KEY_LAST_SHOWN_EASTER_TIME, lastShownEasterTIme);
+		ObscuredPrefs.SetInt(localSaveId + KEY_LAST_SHOWN_EASTER_TIME, lastShownEasterTIme);
 	}
 
 	/// <summary>

@@ -262,7 +262,8 @@ public class ScoreManager : MonoBehaviour {
 						.OnComplete(new TweenDelegate.TweenCallbackWParms(this.onMaxComboTweenComplete), maxComboBonusObject));
 
 		AudioManager.Instance.PlaySfx("cash", false);
-		coinAmount.text = currentScore.ToString();
+		displayScore = currentScore;
+		coinAmount.text = GameUtil.FormatInteger(currentScore);
 	}
 
 	void onMaxComboTweenComplete(TweenEvent e) {

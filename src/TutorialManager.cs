@@ -195,7 +195,7 @@ public class TutorialManager : MonoBehaviour {
 				case ArrowPointDirection.Bottom:
 					arrowPosition.y += arrowSprite.sizeDelta.y * 0.2f;
 					arrowSprite.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-					arrowSprite.transform.position = arrowPosition;
+					arrowSprite.anchoredPosition = arrowPosition;
 					arrowSprite.transform.localEulerAngles = new Vector3(0f, 0f, 270f);
 					
 					Vector3[] bottomPath = new Vector3[]{
@@ -218,7 +218,7 @@ public class TutorialManager : MonoBehaviour {
 					arrowPosition.y -= arrowSprite.sizeDelta.y * 0.5f;
 					arrowSprite.transform.localEulerAngles = new Vector3(0f, 0f, 90f);
 					arrowSprite.localScale = new Vector3(1f, 1f, 1f);
-					arrowSprite.transform.position = arrowPosition;
+					arrowSprite.anchoredPosition = arrowPosition;
 
 					Vector3[] topPath = new Vector3[]{
 						new Vector3(arrowPosition.x, arrowPosition.y - 5f, 0f),

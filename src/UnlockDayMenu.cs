@@ -94,7 +94,7 @@ public class UnlockDayMenu : Menu {
 		connectButtonText.text = Language.Get ("CONNECT");
 		continueButtonText.text = Language.Get ("NEXT");
 		unlockLabel.text = Language.Get ("UNLOCK");
-		playLabel.text = Language.Get ("UNLOCK");
+		playLabel.text = Language.Get ("PLAY");
 	}
 
 	public void OnGetHelpClick() {

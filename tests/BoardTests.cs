@@ -518,6 +518,8 @@ public class BoardTests
 		Assert.Equal(1, DayCollection.GetDayStarRating(0, 350));
 		Assert.Equal(2, DayCollection.GetDayStarRating(0, 580));
 		Assert.Equal(3, DayCollection.GetDayStarRating(0, 800));
+		// a score goal is the stage's one-star score
+		Assert.All(DayCollection.dayConfigs.Values.Where(c => c.goalConfig.goalConfigId == GoalConfigId.Score), c => Assert.Equal(c.starScores[0], c.goalConfig.amount));
 	}
 
 	[Fact]

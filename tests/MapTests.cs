@@ -140,6 +140,22 @@ public class MapTests : IDisposable
 		Play.Do("click " + Nth(Menus.gachaMenu.gachaPanels[GachaConfigId.PartTimer]) + ".OnGachaPanelClick", "click GachaMenu.OnSellClick", "click ConfirmMenu.OnYesClick", "wait 1");
 		Assert.Equal(1, Me.GetGachaCount(GachaConfigId.PartTimer));
 		Assert.Equal(10000 + extra * 1000 * GachaCollection.gachaConfigs[GachaConfigId.PartTimer].rarity, Me.zeny);
+
+		// a hire asked through the confirm menu is made by its yes
+		int zeny = Me.zeny;
+		Menus.confirmMenu.ShowMenu(ConfirmMenuType.ConfirmRegularHire, -1, true);
+		Play.Do("click ConfirmMenu.OnYesClick", "wait 2");
+		Assert.Equal(zeny - 10000, Me.zeny);
+		Assert.True(Shown(Menus.gachaResultMenu));
+
+		// the staff tutorial's hire cannot be shared; a later hire can
+		Returning(4, 20000);
+		Me.SetTutorialStage(19);
+		Play.Restart();
+		Play.Do("click DaysScene.OnOutfitButtonClick", "wait 1", "click GachaMenu.OnRegularHireClick", "wait 2");
+		Assert.False(Menus.gachaResultMenu.shareButton.interactable);
+		Play.Do("click TutorialManager.OnSkipClick", "click GachaResultMenu.OnClaimClick", "wait 1", "click GachaMenu.OnRegularHireClick", "wait 2");
+		Assert.True(Menus.gachaResultMenu.shareButton.interactable);
 	}
 
 	[Fact] // job 21
@@ -198,6 +214,13 @@ public class MapTests : IDisposable
 
 		Assert.Contains("achievements shown", Play.Do("click DaysScene.OnGoogleButtonClick", "wait 1"));
 		Assert.True(Me.GetAchievement(AchievementConfigId.GoogleCompleteStage10));
+
+		// a portal reward already shown does not hide one not shown yet
+		Me.SetAchievement(AchievementConfigId.OpenForBusiness, false);
+		Me.SetShownSyderexAchievement(AchievementConfigId.OpenForBusiness);
+		Assert.False(Me.HasUnclaimedAndNotShownAchievements());
+		Me.SetAchievement(AchievementConfigId.MarketLeader, false);
+		Assert.True(Me.HasUnclaimedAndNotShownAchievements());
 	}
 
 	[Fact] // job 24
@@ -222,6 +245,12 @@ public class MapTests : IDisposable
 		Play.Do("click DaysScene.OnMessageButtonClick", "wait 3");
 		Assert.Equal(3, Me.messageDatas.Count);
 		Assert.True(Days.newMessageIcon.gameObject.activeSelf);
+
+		// a friend who has left the game: the panels are written again (as a language change does), without the name
+		FBFriend dee = GameState.Instance.installedFriends["10003"];
+		GameState.Instance.installedFriends.Remove("10003");
+		Menus.messageMenu.UpdateLocale();
+		GameState.Instance.installedFriends["10003"] = dee;
 
 		Play.Do("click MessagePanel.OnTickButtonClick", "wait 1", "click MessagePanel.OnTickButtonClick", "wait 1", "click MessagePanel.OnTickButtonClick", "wait 1");
 		Assert.Equal(30, Me.diamond);
@@ -302,6 +331,12 @@ public class MapTests : IDisposable
 		Assert.True(Shown(Menus.easterEventMenu));
 		Assert.DoesNotContain("left", Menus.easterEventMenu.countdownLabel.text ?? "");
 		Assert.True(GameState.Instance.tempCandyCaneTimeLeft < 0 && GameState.Instance.tempEasterTimeLeft < 0 && GameState.Instance.tempPumpkinTimeLeft < 0);
+
+		// when each menu was last shown is kept across a restart
+		int shown = GameUtil.CurrentTimestamp();
+		Play.Restart();
+		Assert.InRange(Me.lastShownCandyCaneTime, shown - 60, shown);
+		Assert.InRange(Me.lastShownEasterTime, shown - 60, shown);
 	}
 
 	// ---- the rules they rest on ----
@@ -360,5 +395,12 @@ public class MapTests : IDisposable
 		Assert.False(areas[1].gameObject.activeSelf);
 		Play.Do("drag 320 900 320 300", "drag 320 900 320 300", "drag 320 900 320 300", "wait 1", "tap Signboard1");
 		Assert.True(areas[1].gameObject.activeSelf);
+
+		// from stage 200 the map opens on winter, with only the part around the stage reached shown
+		Returning(252);
+		Assert.True(Days.draggablePanelTransforms[2].gameObject.activeSelf);
+		Assert.Equal(new[] { false, false, true, false }, Days.map3Panels.Select(p => p.gameObject.activeSelf));
+		Play.Do("tap DaySprite252");
+		Assert.True(Shown(Menus.dayMenu));
 	}
 }

@@ -174,6 +174,15 @@ public class MetaTests
 		Assert.False(Showing(Menus.promoConfirmExitMenu));
 		Play.Do("key escape", "wait 1");
 		Assert.True(Showing(Menus.promoConfirmExitMenu));
+
+		// a menu with no Animator shows, and the back key closes it at once
+		Play.Do("click PromoConfirmExitMenu.OnCancelClick", "wait 1");
+		Menu plain = new GameObject("PlainMenu").AddComponent<Menu>();
+		plain.Init();
+		plain.ShowMenu();
+		Assert.True(Showing(plain));
+		Play.Do("key escape");
+		Assert.False(Showing(plain));
 	}
 
 	[Fact]
@@ -305,6 +314,7 @@ public class MetaTests
 		Me.SetMusicVolume(0.25f);
 		Me.SetLocale(LocaleConfigId.Spanish);
 		Me.HireGacha(GachaConfigId.PartTimer);
+		Me.EquipOutfit(OutfitConfigId.BeachParty);
 		Me.SetEnergy(3);
 		Play.Restart();
 		string saved = SaveManager.ConvertDataToJson("");
@@ -318,5 +328,10 @@ public class MetaTests
 		foreach (var field in before) Assert.Equal(field.Key + "=" + field.Value?.ToJsonString(), field.Key + "=" + after[field.Key]?.ToJsonString());
 		Assert.Equal(4, Me.unlockedDay);
 		Assert.Equal(LocaleConfigId.Spanish, Me.localeConfigId);
+		Assert.Equal(OutfitConfigId.BeachParty, Me.GetCurrentOutfit());
+
+		// a slot that never stored energy keeps the save's 3
+		SaveManager.LoadDataFromJson("new-slot", JSON.Parse(saved));
+		Assert.Equal(3, SaveManager.GetPlayerEnergy("new-slot"));
 	}
 }

@@ -1,5 +1,4 @@
 // Stands in for CodeStage Anti-Cheat Toolkit's ObscuredPrefs: plain PlayerPrefs, no encryption.
-using System.Globalization;
 using UnityEngine;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
@@ -10,16 +9,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
 		public static void Save() { PlayerPrefs.Save(); }
 
-		// A value written by SetLong is kept as text under the same key; GetInt reads it back (low 32 bits).
-		public static int GetInt(string key)
-		{
-			long l;
-			string s = PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key, null) : null;
-			if (s != null && long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out l)) return (int)l;
-			return PlayerPrefs.GetInt(key, 0);
-		}
+		public static int GetInt(string key) { return PlayerPrefs.GetInt(key, 0); }
 		public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
-		public static void SetLong(string key, long value) { PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
 
 		public static bool GetBool(string key) { return PlayerPrefs.GetInt(key, 0) != 0; }
 		public static void SetBool(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }

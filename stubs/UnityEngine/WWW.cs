@@ -116,12 +116,19 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	// Unity's Ping takes a dotted IPv4 address; here it reaches nothing: it ends at once, answering only for this machine.
+	// Unity's Ping takes a dotted IPv4 address, and one to a host name or URL never ends; here it reaches nothing:
+	// a dotted address ends at once, answering only for this machine.
 	public sealed class Ping
 	{
-		public Ping(string address) { ip = address; time = address != null && address.StartsWith("127.") ? 0 : -1; }
+		public Ping(string address)
+		{
+			IPAddress parsed;
+			ip = address;
+			isDone = IPAddress.TryParse(address ?? "", out parsed) && parsed.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && address.Split('.').Length == 4;
+			time = isDone && address.StartsWith("127.") ? 0 : -1;
+		}
 		public string ip { get; private set; }
-		public bool isDone { get { return true; } }
+		public bool isDone { get; private set; }
 		public int time { get; private set; }
 		public void DestroyPing() { }
 	}
