@@ -381,10 +381,8 @@ public partial class GameState : MonoBehaviour
 
 	public Vector2 ConvertWorldToCanvas(Vector2 position)
 	{
-		Vector2 position2 = (Vector2)Camera.main.WorldToViewportPoint(position);
-		Vector2 result = new Vector2(((position2.x * canvasRect.sizeDelta.x) - (canvasRect.sizeDelta.x * 0.5f)), ((position2.y * canvasRect.sizeDelta.y) - (canvasRect.sizeDelta.y * 0.5f)));
-
-		return result;
+		Vector2 viewportPoint = (Vector2)Camera.main.WorldToViewportPoint(position);
+		return new Vector2(((viewportPoint.x * canvasRect.sizeDelta.x) - (canvasRect.sizeDelta.x * 0.5f)), ((viewportPoint.y * canvasRect.sizeDelta.y) - (canvasRect.sizeDelta.y * 0.5f)));
 	}
 
 	private void InitLevelPowerups() {
