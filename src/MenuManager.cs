@@ -154,7 +154,7 @@ public class MenuManager : MonoBehaviour {
 		}
 
 		if (GameState.Instance.me.hasUnsavedRankingScore) {
-			if (GameState.Instance.currentScene.sceneName != "Match3" && GameState.Instance.me.rankingPortalId != "201") {
+			if (GameState.Instance.currentScene.sceneName != "Match3" && GameState.Instance.me.rankingPortalId != GameState.TEMP_RANKING_PORTAL_ID) {
 				GameState.Instance.SaveRankingScore(GameState.Instance.me.rankingScore);
 			}
 		}
