@@ -253,8 +253,8 @@ public class MenuManager : MonoBehaviour {
 		}
 	}
 
-	public void BlockerHideAll(bool isTrue, bool showLoadingText = true) {
-		if (isTrue) {
+	public void BlockerHideAll(bool isHideAll, bool showLoadingText = true) {
+		if (isHideAll) {
 			blocker.HideAll(showLoadingText);
 		} else {
 			if (showingMenus.Count > 0) {
