@@ -900,10 +900,10 @@ public class SaveManager : MonoBehaviour
 		Dictionary<string, RankingData> result = null;
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_RANKING_DATAS)){
 			result = new Dictionary<string, RankingData>();
-			JSONArray achievementsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_RANKING_DATAS)).AsArray;
-			for (int i = 0; i < achievementsArray.Count; i++)
+			JSONArray rankingDatasArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_RANKING_DATAS)).AsArray;
+			for (int i = 0; i < rankingDatasArray.Count; i++)
 			{
-				JSONNode iterator = achievementsArray[i];
+				JSONNode iterator = rankingDatasArray[i];
 				// fbid and score are passed to the constructor for every entry. name and url are
 				// optional and are set only when the stored object has them.
 				RankingData rankingData = new RankingData(iterator["fbid"], iterator["score"].AsInt);
@@ -926,20 +926,20 @@ public class SaveManager : MonoBehaviour
 	/// </summary>
 	public static void SetRankingDatas(string localSaveId, Dictionary<string, RankingData> rankingDatas)
 	{
-		JSONArray bc = new JSONArray();
+		JSONArray rankingDatasArray = new JSONArray();
 		foreach(KeyValuePair<string, RankingData> entry in rankingDatas){
-			JSONClass bcData = new JSONClass();
-			bcData["fbid"] = entry.Value.id;
-			bcData["score"].AsInt = entry.Value.score;
+			JSONClass rankingData = new JSONClass();
+			rankingData["fbid"] = entry.Value.id;
+			rankingData["score"].AsInt = entry.Value.score;
 			if(entry.Value.name != null){
-				bcData["name"] = entry.Value.name;
+				rankingData["name"] = entry.Value.name;
 			}
 			if(entry.Value.pictureURL != null){
-				bcData["url"] = entry.Value.pictureURL;
+				rankingData["url"] = entry.Value.pictureURL;
 			}
-			bc.Add(bcData);
+			rankingDatasArray.Add(rankingData);
 		}
-		ObscuredPrefs.SetString(localSaveId + KEY_RANKING_DATAS, bc.ToString());
+		ObscuredPrefs.SetString(localSaveId + KEY_RANKING_DATAS, rankingDatasArray.ToString());
 	}
 
 	/// <summary>
@@ -1017,9 +1017,9 @@ public class SaveManager : MonoBehaviour
 		return ObscuredPrefs.GetInt(localSaveId + KEY_RANKING_RECEIVED_TIME);
 	}
 	
-	public static void SetRankingReceivedTime(string localSaveId, int rankingTimeLeft)
+	public static void SetRankingReceivedTime(string localSaveId, int rankingReceivedTime)
 	{
-		ObscuredPrefs.SetInt(localSaveId + KEY_RANKING_RECEIVED_TIME, rankingTimeLeft);
+		ObscuredPrefs.SetInt(localSaveId + KEY_RANKING_RECEIVED_TIME, rankingReceivedTime);
 	}
 
 	/// <summary>
@@ -1049,10 +1049,10 @@ public class SaveManager : MonoBehaviour
 		List<RankingRewardData> result = null;
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_RANKING_REWARD_DATA)){
 			result = new List<RankingRewardData>();
-			JSONArray achievementsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_RANKING_REWARD_DATA)).AsArray;
-			for (int i = 0; i < achievementsArray.Count; i++)
+			JSONArray rankingRewardDatasArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_RANKING_REWARD_DATA)).AsArray;
+			for (int i = 0; i < rankingRewardDatasArray.Count; i++)
 			{
-				JSONNode iterator = achievementsArray[i];
+				JSONNode iterator = rankingRewardDatasArray[i];
 				RankingRewardData data = new RankingRewardData(iterator["type"], iterator["amt"].AsInt);
 				result.Add(data);
 			}
@@ -1157,10 +1157,10 @@ public class SaveManager : MonoBehaviour
 	{
 		Dictionary<int, int> result = new Dictionary<int, int>();
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_DAY_SCORES)){
-			JSONArray achievementsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_DAY_SCORES)).AsArray;
-			for (int i = 0; i < achievementsArray.Count; i++)
+			JSONArray dayScoresArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_DAY_SCORES)).AsArray;
+			for (int i = 0; i < dayScoresArray.Count; i++)
 			{
-				JSONNode iterator = achievementsArray[i];
+				JSONNode iterator = dayScoresArray[i];
 				result.Add(iterator["level_id"].AsInt, iterator["score"].AsInt);
 			}
 		}
@@ -1173,14 +1173,14 @@ public class SaveManager : MonoBehaviour
 	/// </summary>
 	public static void SetDayScores(string localSaveId, Dictionary<int, int> dayScores)
 	{
-		JSONArray bc = new JSONArray();
+		JSONArray dayScoresArray = new JSONArray();
 		foreach(KeyValuePair<int, int> entry in dayScores){
-			JSONClass bcData = new JSONClass();
-			bcData["level_id"].AsInt = entry.Key;
-			bcData["score"].AsInt = entry.Value;
-			bc.Add(bcData);
+			JSONClass dayScore = new JSONClass();
+			dayScore["level_id"].AsInt = entry.Key;
+			dayScore["score"].AsInt = entry.Value;
+			dayScoresArray.Add(dayScore);
 		}
-		ObscuredPrefs.SetString(localSaveId + KEY_DAY_SCORES, bc.ToString());
+		ObscuredPrefs.SetString(localSaveId + KEY_DAY_SCORES, dayScoresArray.ToString());
 	}
 	
 	/// <summary>
@@ -1312,9 +1312,9 @@ public class SaveManager : MonoBehaviour
 		return ObscuredPrefs.GetBool(localSaveId + KEY_HAS_OPEN_DIAMOND_MENU);
 	}
 	
-	public static void SetHasOpenDiamondMenu(string localSaveId, bool hasOpenRankingMenu)
+	public static void SetHasOpenDiamondMenu(string localSaveId, bool hasOpenDiamondMenu)
 	{
-		ObscuredPrefs.SetBool(localSaveId + KEY_HAS_OPEN_DIAMOND_MENU, hasOpenRankingMenu);
+		ObscuredPrefs.SetBool(localSaveId + KEY_HAS_OPEN_DIAMOND_MENU, hasOpenDiamondMenu);
 	}
 	
 	public static bool GetHasOpenRankingMenu(string localSaveId)
@@ -1714,10 +1714,10 @@ public class SaveManager : MonoBehaviour
 	/// Stores each tile as its enum's integer value with its level. This is the shape
 	/// GetPlayerTileLevels reads.
 	/// </summary>
-	public static void SetPlayerTileLevels(string localSaveId, Dictionary<TileConfigId, int> dayScores)
+	public static void SetPlayerTileLevels(string localSaveId, Dictionary<TileConfigId, int> playerTileLevels)
 	{
 		JSONArray tileLevels = new JSONArray();
-		foreach(KeyValuePair<TileConfigId, int> entry in dayScores){
+		foreach(KeyValuePair<TileConfigId, int> entry in playerTileLevels){
 			JSONClass tileLevel = new JSONClass();
 			tileLevel["tile_id"].AsInt = (int)entry.Key;
 			tileLevel["level"].AsInt = entry.Value;
@@ -1734,9 +1734,9 @@ public class SaveManager : MonoBehaviour
 	{
 		Dictionary<string, bool> result = new Dictionary<string, bool>();
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_PLAYER_INVITED_FRIENDS)){
-			string tileLevelsString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_INVITED_FRIENDS);
-			JSONArray tileLevelsArray = JSON.Parse(tileLevelsString).AsArray;
-			foreach(JSONNode iterator in tileLevelsArray){
+			string invitedFriendsString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_INVITED_FRIENDS);
+			JSONArray invitedFriendsArray = JSON.Parse(invitedFriendsString).AsArray;
+			foreach(JSONNode iterator in invitedFriendsArray){
 				// The cast uses SimpleJSON's conversion from a node to its string value.
 				result.Add((string)iterator, true);
 			}
@@ -1823,15 +1823,15 @@ public class SaveManager : MonoBehaviour
 	/// </summary>
 	public static void SetPlayerGachas(string localSaveId, Dictionary<GachaConfigId, PlayerGacha> playerGachas)
 	{
-		JSONArray playerOutfitsArray = new JSONArray();
+		JSONArray playerGachasArray = new JSONArray();
 		foreach(KeyValuePair<GachaConfigId, PlayerGacha> entry in playerGachas){
-			JSONClass playerOutfit = new JSONClass();
-			playerOutfit["gacha_id"].AsInt = (int)entry.Key;
-			playerOutfit["count"].AsInt = entry.Value.count;
-			playerOutfit["status"].AsInt = entry.Value.status;
-			playerOutfitsArray.Add(playerOutfit);
+			JSONClass playerGacha = new JSONClass();
+			playerGacha["gacha_id"].AsInt = (int)entry.Key;
+			playerGacha["count"].AsInt = entry.Value.count;
+			playerGacha["status"].AsInt = entry.Value.status;
+			playerGachasArray.Add(playerGacha);
 		}
-		string value = playerOutfitsArray.ToString();
+		string value = playerGachasArray.ToString();
 		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_GACHAS, value);
 	}
 	
@@ -1844,8 +1844,8 @@ public class SaveManager : MonoBehaviour
 	{
 		Dictionary<int, bool> result = new Dictionary<int, bool>();
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_PLAYER_THREE_STAR_REWARDS)){
-			string playerEnergyRequestsString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_THREE_STAR_REWARDS);
-			JSONArray playerThreeStarRewardsArray = JSON.Parse(playerEnergyRequestsString).AsArray;
+			string playerThreeStarRewardsString = ObscuredPrefs.GetString(localSaveId + KEY_PLAYER_THREE_STAR_REWARDS);
+			JSONArray playerThreeStarRewardsArray = JSON.Parse(playerThreeStarRewardsString).AsArray;
 			for (int i = 0; i < playerThreeStarRewardsArray.Count; i++)
 			{
 				JSONNode iterator = playerThreeStarRewardsArray[i];
@@ -2008,10 +2008,10 @@ public class SaveManager : MonoBehaviour
 	{
 		Dictionary<int, bool> result = new Dictionary<int, bool>();
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_PUMPKIN_2016_REDEEMS)){
-			JSONArray achievementsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_PUMPKIN_2016_REDEEMS)).AsArray;
-			for (int i = 0; i < achievementsArray.Count; i++)
+			JSONArray redeemsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_PUMPKIN_2016_REDEEMS)).AsArray;
+			for (int i = 0; i < redeemsArray.Count; i++)
 			{
-				JSONNode iterator = achievementsArray[i];
+				JSONNode iterator = redeemsArray[i];
 				result.Add(iterator["p_id"].AsInt, true);
 			}
 		}
@@ -2024,13 +2024,13 @@ public class SaveManager : MonoBehaviour
 	/// </summary>
 	public static void SetPumpkin2016Redeems(string localSaveId, Dictionary<int, bool> pumpkin2016Redeems)
 	{
-		JSONArray achievementsArray = new JSONArray();
+		JSONArray redeemsArray = new JSONArray();
 		foreach(KeyValuePair<int, bool> entry in pumpkin2016Redeems){
-			JSONClass achievement = new JSONClass();
-			achievement["p_id"].AsInt = entry.Key;
-			achievementsArray.Add(achievement);
+			JSONClass redeem = new JSONClass();
+			redeem["p_id"].AsInt = entry.Key;
+			redeemsArray.Add(redeem);
 		}
-		string value = achievementsArray.ToString();
+		string value = redeemsArray.ToString();
 		ObscuredPrefs.SetString(localSaveId + KEY_PUMPKIN_2016_REDEEMS, value);
 	}
 	
@@ -2038,10 +2038,10 @@ public class SaveManager : MonoBehaviour
 	{
 		Dictionary<int, bool> result = new Dictionary<int, bool>();
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_CANDY_CANE_2016_REDEEMS)){
-			JSONArray achievementsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_CANDY_CANE_2016_REDEEMS)).AsArray;
-			for (int i = 0; i < achievementsArray.Count; i++)
+			JSONArray redeemsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_CANDY_CANE_2016_REDEEMS)).AsArray;
+			for (int i = 0; i < redeemsArray.Count; i++)
 			{
-				JSONNode iterator = achievementsArray[i];
+				JSONNode iterator = redeemsArray[i];
 				result.Add(iterator["p_id"].AsInt, true);
 			}
 		}
@@ -2050,13 +2050,13 @@ public class SaveManager : MonoBehaviour
 	
 	public static void SetCandyCane2016Redeems(string localSaveId, Dictionary<int, bool> candyCane2016Redeems)
 	{
-		JSONArray achievementsArray = new JSONArray();
+		JSONArray redeemsArray = new JSONArray();
 		foreach(KeyValuePair<int, bool> entry in candyCane2016Redeems){
-			JSONClass achievement = new JSONClass();
-			achievement["p_id"].AsInt = entry.Key;
-			achievementsArray.Add(achievement);
+			JSONClass redeem = new JSONClass();
+			redeem["p_id"].AsInt = entry.Key;
+			redeemsArray.Add(redeem);
 		}
-		string value = achievementsArray.ToString();
+		string value = redeemsArray.ToString();
 		ObscuredPrefs.SetString(localSaveId + KEY_CANDY_CANE_2016_REDEEMS, value);
 	}
 	
@@ -2064,10 +2064,10 @@ public class SaveManager : MonoBehaviour
 	{
 		Dictionary<int, bool> result = new Dictionary<int, bool>();
 		if(ObscuredPrefs.HasKey(localSaveId + KEY_EASTER_2017_REDEEMS)){
-			JSONArray achievementsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_EASTER_2017_REDEEMS)).AsArray;
-			for (int i = 0; i < achievementsArray.Count; i++)
+			JSONArray redeemsArray = JSON.Parse(ObscuredPrefs.GetString(localSaveId + KEY_EASTER_2017_REDEEMS)).AsArray;
+			for (int i = 0; i < redeemsArray.Count; i++)
 			{
-				JSONNode iterator = achievementsArray[i];
+				JSONNode iterator = redeemsArray[i];
 				result.Add(iterator["p_id"].AsInt, true);
 			}
 		}
@@ -2076,13 +2076,13 @@ public class SaveManager : MonoBehaviour
 	
 	public static void SetEaster2017Redeems(string localSaveId, Dictionary<int, bool> easter2017Redeems)
 	{
-		JSONArray achievementsArray = new JSONArray();
+		JSONArray redeemsArray = new JSONArray();
 		foreach(KeyValuePair<int, bool> entry in easter2017Redeems){
-			JSONClass achievement = new JSONClass();
-			achievement["p_id"].AsInt = entry.Key;
-			achievementsArray.Add(achievement);
+			JSONClass redeem = new JSONClass();
+			redeem["p_id"].AsInt = entry.Key;
+			redeemsArray.Add(redeem);
 		}
-		string value = achievementsArray.ToString();
+		string value = redeemsArray.ToString();
 		ObscuredPrefs.SetString(localSaveId + KEY_EASTER_2017_REDEEMS, value);
 	}
 	
