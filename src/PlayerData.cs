@@ -415,8 +415,8 @@ public class PlayerData
 		}
 		// update for achievements
 		if (achievements != null) {
-			int googleAchievementCount = AchievementCollection.googleAchievements.Count;
-			for (int i = 0; i < googleAchievementCount; i++) {
+			int achievementCount = AchievementCollection.googleAchievements.Count;
+			for (int i = 0; i < achievementCount; i++) {
 				AchievementConfigId achievementConfigId = AchievementCollection.googleAchievements[i];
 				AchievementConfig achievementConfig = AchievementCollection.achievementConfigs[achievementConfigId];
 				if (achievementConfig.requireKey == AchievementRequireKey.ZENY &&
@@ -429,8 +429,8 @@ public class PlayerData
 				}
 			}
 			bool isSyderexAchievementUnlocked = false;
-			googleAchievementCount = AchievementCollection.syderexAchievements.Count;
-			for (int i = 0; i < googleAchievementCount; i++) {
+			achievementCount = AchievementCollection.syderexAchievements.Count;
+			for (int i = 0; i < achievementCount; i++) {
 				AchievementConfigId achievementConfigId = AchievementCollection.syderexAchievements[i];
 				AchievementConfig achievementConfig = AchievementCollection.achievementConfigs[achievementConfigId];
 				if (AchievementCollection.CanClaimOnThisPlatform(achievementConfigId) &&
