@@ -29,12 +29,12 @@ public class PlayerData
 	public bool hasRemovedAds;
 
 	public int playerId = -1;
-	public int gender = -1;
+	public int gender = GameState.NO_GENDER;
 	public int unlockedDay = -1;
 	public int zeny = -1;
 	public int diamond = -1;
 	public int energy = -1;
-	public int energyCapacity = 5;
+	public int energyCapacity = GameState.DEFAULT_ENERGY_CAPACITY;
 	public int regenStartedTimestamp = -1;
 	public int lastSaveTimestamp = -1;
 	public int videoForEnergyTimestamp;
@@ -510,7 +510,7 @@ public class PlayerData
 		}
 		if (isGiftRedeemed) {
 			SaveManager.SetPlayerPowerups(GameState.Instance.localSaveId, powerups);
-			GameState.Instance.SaveDataToServer(0,true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER,true);
 		}
 	}
 
@@ -574,11 +574,11 @@ public class PlayerData
 			}
 
 			int deltaTime = currentTimestamp - regenStartedTimestamp;
-			int additionalEnergyCount = deltaTime/1800;
+			int additionalEnergyCount = deltaTime/GameState.ENERGY_REGEN_SECONDS;
 			int gainedEnergy = additionalEnergyCount*1;
 
 			if (energy + gainedEnergy < energyCapacity) {
-				int newTimestamp = regenStartedTimestamp + additionalEnergyCount*1800;
+				int newTimestamp = regenStartedTimestamp + additionalEnergyCount*GameState.ENERGY_REGEN_SECONDS;
 				GameState.Instance.StartEnergyRegenTimestamp(newTimestamp);
 			}
 			else {
@@ -593,7 +593,7 @@ public class PlayerData
 			SetEnergy(newEnergy);
 
 			if (GameState.Instance.isInit) {
-				GameState.Instance.SaveDataToServer(0,true);
+				GameState.Instance.SaveDataToServer(SaveDataType.USER,true);
 			}
 		}
 		else {
@@ -653,8 +653,8 @@ public class PlayerData
 			invitedFriends.Add(name, true);
 			SaveManager.SetInvitedFriends(GameState.Instance.localSaveId, invitedFriends);
 
-			if (invitedFriends.Count <= 100) {
-				SetDiamond(diamond + 5);
+			if (invitedFriends.Count <= GameState.INVITE_FRIEND_REWARD_LIMIT) {
+				SetDiamond(diamond + GameState.INVITE_FRIEND_DIAMOND_REWARD);
 			}
 		}
 	}
@@ -667,7 +667,7 @@ public class PlayerData
 	public void OnEnergyRequest(string friendId)
 	{
 		if (energyRequests != null) {
-			int endTimestamp = GameUtil.CurrentTimestamp() + 86400;
+			int endTimestamp = GameUtil.CurrentTimestamp() + GameState.REQUEST_ENERGY_COOLDOWN_SECONDS;
 			if (!energyRequests.ContainsKey(friendId)) {
 				energyRequests.Add(friendId, endTimestamp);
 			}
@@ -814,7 +814,7 @@ public class PlayerData
 		if (hasUpdated) {
 			SaveManager.SetAchievements(GameState.Instance.localSaveId, achievements);
 			if (GameState.Instance.isInit) {
-				GameState.Instance.SaveDataToServer(0, true);
+				GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 			}
 		}
 	}
@@ -855,7 +855,7 @@ public class PlayerData
 		if (hasUpdated) {
 			SaveManager.SetAchievements(GameState.Instance.localSaveId, achievements);
 			if (GameState.Instance.isInit) {
-				GameState.Instance.SaveDataToServer(0, true);
+				GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 			}
 		}
 	}
@@ -868,7 +868,7 @@ public class PlayerData
 			}
 			SetHasConvertPurchasedToRemoveAds(true);
 			if (GameState.Instance.isInit) {
-				GameState.Instance.SaveDataToServer(0,true);
+				GameState.Instance.SaveDataToServer(SaveDataType.USER,true);
 			}
 		}
 	}
@@ -915,7 +915,7 @@ public class PlayerData
 	public void InitUpdateRewards()
 	{
 		bool hasUpdated = false;
-		if (gender != -1) {
+		if (gender != GameState.NO_GENDER) {
 		}
 		else if (!HasAchievement(AchievementConfigId.Update219)) {
 			SetAchievement(AchievementConfigId.Update219, false);
@@ -923,7 +923,7 @@ public class PlayerData
 		}
 
 		if (hasUpdated) {
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 	}
 
@@ -1061,7 +1061,7 @@ public class PlayerData
 		}
 
 		if (shouldSaveData) {
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 	}
 
@@ -1451,13 +1451,13 @@ public class PlayerData
 	public void UpdateOutfitToGacha()
 	{
 		if (!ObscuredPrefs.HasKey(GameState.Instance.localSaveId + SaveManager.KEY_PLAYER_GACHAS)) {
-			if (gender != -1 && !ObscuredPrefs.HasKey(GameState.Instance.localSaveId + SaveManager.KEY_PLAYER_OUTFITS)) {
+			if (gender != GameState.NO_GENDER && !ObscuredPrefs.HasKey(GameState.Instance.localSaveId + SaveManager.KEY_PLAYER_OUTFITS)) {
 				EquipOutfit(OutfitConfigId.CasualWear);
 			}
 			foreach (KeyValuePair<OutfitConfigId, int> kv in playerOutfits) {
 				switch (kv.Key) {
 					case OutfitConfigId.CasualWear:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.CasualWear)) {
 								EquipGacha(GachaConfigId.PartTimer);
 							}
@@ -1475,7 +1475,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.BasicUniform:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.BasicUniform)) {
 								EquipGacha(GachaConfigId.TempStaff);
 							}
@@ -1493,7 +1493,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.UniformWithApron:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.UniformWithApron)) {
 								EquipGacha(GachaConfigId.FullTimeEmployeeM);
 							}
@@ -1511,7 +1511,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.BeachParty:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.BeachParty)) {
 								EquipGacha(GachaConfigId.BeachLover);
 							}
@@ -1529,7 +1529,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.EdoStyle:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.EdoStyle)) {
 								EquipGacha(GachaConfigId.PeriodDramaActor);
 							}
@@ -1547,7 +1547,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.WaiterUniform:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.WaiterUniform)) {
 								EquipGacha(GachaConfigId.Waiter);
 							}
@@ -1565,7 +1565,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.Butler:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.Butler)) {
 								EquipGacha(GachaConfigId.Butler);
 							}
@@ -1583,7 +1583,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.Idol:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.Idol)) {
 								EquipGacha(GachaConfigId.Rockstar);
 							}
@@ -1601,7 +1601,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.Duke:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.Duke)) {
 								EquipGacha(GachaConfigId.WeddingCake);
 							}
@@ -1619,7 +1619,7 @@ public class PlayerData
 						}
 						break;
 					case OutfitConfigId.Ninja:
-						if (gender == 1) {
+						if (gender == GameState.MALE) {
 							if (EquippedOutfit(OutfitConfigId.Ninja)) {
 								EquipGacha(GachaConfigId.Ninja);
 							}
@@ -1638,7 +1638,7 @@ public class PlayerData
 						break;
 				}
 			}
-			GameState.Instance.SaveDataToServer(0,true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER,true);
 		}
 	}
 
@@ -1646,7 +1646,7 @@ public class PlayerData
 	{
 		int day = 0;
 		int count = 0;
-		for (int i = day; i < 300; i++) {
+		for (int i = day; i < GameState.DAY_COUNT; i++) {
 			foreach (KeyValuePair<int, int> kv in dayScores) {
 				if (kv.Key < 100000 && kv.Key == day) {
 					day++;

@@ -1030,7 +1030,7 @@ public class SaveManager : MonoBehaviour
 	{
 		if (!ObscuredPrefs.HasKey(localSaveId + KEY_RANKING_PORTAL_ID))
 		{
-			return "201";
+			return GameState.TEMP_RANKING_PORTAL_ID;
 		}
 		return ObscuredPrefs.GetString(localSaveId + KEY_RANKING_PORTAL_ID);
 	}
@@ -1103,7 +1103,7 @@ public class SaveManager : MonoBehaviour
 	{
 		if (!ObscuredPrefs.HasKey(localSaveId + KEY_PLAYER_GENDER))
 		{
-			return -1;
+			return GameState.NO_GENDER;
 		}
 		return ObscuredPrefs.GetInt(localSaveId + KEY_PLAYER_GENDER);
 	}
@@ -1476,7 +1476,7 @@ public class SaveManager : MonoBehaviour
 		}
 		else
 		{
-			return 5;
+			return GameState.DEFAULT_ENERGY_CAPACITY;
 		}
 	}
 	
