@@ -1020,8 +1020,7 @@ public class PlayerData
 	{
 		this.localeConfigId = localeConfigId;
 		SaveManager.SetPlayerLocale(GameState.Instance.localSaveId, localeConfigId);
-		LocaleConfig localeConfig = LocaleCollection.localeConfigs[localeConfigId];
-		Language.SwitchLanguage(localeConfig.gameLocaleId);
+		Language.SwitchLanguage(LocaleCollection.localeConfigs[localeConfigId].gameLocaleId);
 	}
 
 	public void InitTutorialStage()
@@ -1118,8 +1117,7 @@ public class PlayerData
 				RankingData rankingData = new RankingData(kv.Key, kv.Value.initialScore);
 				rankingDatas.Add(rankingData.id, rankingData);
 			}
-			RankingData playerData = new RankingData(rankingPortalId, 0);
-			rankingDatas.Add(rankingPortalId, playerData);
+			rankingDatas.Add(rankingPortalId, new RankingData(rankingPortalId, 0));
 		}
 		rankingSorted = new List<string>();
 		foreach (KeyValuePair<string, RankingData> kv in rankingDatas) {
@@ -1134,8 +1132,7 @@ public class PlayerData
 			rankingDatas[fbid].score = score;
 		}
 		else {
-			RankingData rankingData = new RankingData(fbid, score);
-			rankingDatas.Add(fbid, rankingData);
+			rankingDatas.Add(fbid, new RankingData(fbid, score));
 			rankingSorted.Add(fbid);
 		}
 		SaveManager.SetRankingDatas(GameState.Instance.localSaveId, rankingDatas);
@@ -1692,8 +1689,7 @@ public class PlayerData
 
 	public bool GetFirstLoginVideoGachaShownToday()
 	{
-		DateTime today = DateTime.Today;
-		if (today == firstLoginVideoGachaDate) {
+		if (DateTime.Today == firstLoginVideoGachaDate) {
 			return true;
 		}
 		return false;

@@ -1053,8 +1053,7 @@ public class SaveManager : MonoBehaviour
 			for (int i = 0; i < rankingRewardDatasArray.Count; i++)
 			{
 				JSONNode iterator = rankingRewardDatasArray[i];
-				RankingRewardData data = new RankingRewardData(iterator["type"], iterator["amt"].AsInt);
-				result.Add(data);
+				result.Add(new RankingRewardData(iterator["type"], iterator["amt"].AsInt));
 			}
 		}
 		return result;
@@ -1571,8 +1570,7 @@ public class SaveManager : MonoBehaviour
 		else
 		{
 			LocaleConfigId result = LocaleConfigId.English;
-			SystemLanguage systemLanguage = Application.systemLanguage;
-			switch(systemLanguage){
+			switch(Application.systemLanguage){
 			case SystemLanguage.ChineseSimplified:
 				result = LocaleConfigId.ChineseSimplified;
 				break;
