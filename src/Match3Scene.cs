@@ -58,7 +58,7 @@ public class Match3Scene : Scene {
 	EaseType easeType = EaseType.EaseOutBounce;
 	string[] bgms = new string[]{"game_bgm", "game_bgm3"};
 	float[] soundVolumes = new float[]{0.7f, 0.2f};
-	Tile[,] tiles = new Tile[6, 6];
+	Tile[,] tiles = new Tile[GameState.TILE_WIDTH, GameState.TILE_HEIGHT];
 	TileConfigId[] currentDayTileConfigIds;
 	List<MatchItem> matchItems;
 	MatchItem curTile;
@@ -284,8 +284,8 @@ public class Match3Scene : Scene {
 	}
 
 	public void InitTileGrid() {
-		for (int x = 0; x < 6; x++) {
-			for (int y = 0; y < 6; y++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				if (tiles[x, y] == null) {
 					tiles[x, y] = new Tile();
 				}
@@ -295,8 +295,8 @@ public class Match3Scene : Scene {
 	}
 
 	public void InitTileGridForTutorial() {
-		for(int x = 0; x < 6; x++) {
-			for(int y = 0; y < 6; y++) {
+		for(int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for(int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				if(tiles[x, y] == null) {
 					tiles[x, y] = new Tile();
 				}
@@ -307,8 +307,8 @@ public class Match3Scene : Scene {
 
 	public void DisplayTileGrid() {
 		// Create tile item
-		for (int x = 0; x < 6; x++) {
-			for (int y = 0; y < 6; y++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				TileConfigId tileConfigId = tiles[x, y].tileConfigId;
 				Sprite tileSprite = TileCollection.tileConfigs[tileConfigId].sprite;
 				GameObject clone = GameObject.Instantiate(matchItemPrefab);
@@ -330,10 +330,10 @@ public class Match3Scene : Scene {
 
 	Dictionary<TilePoint, TileConfigId> FindHint(bool findAllTiles) {
 		Dictionary<TilePoint, TileConfigId> hintTiles = new Dictionary<TilePoint, TileConfigId>();
-		Tile[,] swapTiles = new Tile[6, 6];
+		Tile[,] swapTiles = new Tile[GameState.TILE_WIDTH, GameState.TILE_HEIGHT];
 		System.Array.Copy(tiles, swapTiles, 36);
 		for (int x = 0; x < 5; x++) {
-			for (int y = 0; y < 6; y++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				Tile temp = swapTiles[x, y];
 				swapTiles[x, y] = swapTiles[x + 1, y];
 				swapTiles[x + 1, y] = temp;
@@ -357,7 +357,7 @@ public class Match3Scene : Scene {
 				swapTiles[x + 1, y] = temp;
 			}
 		}
-		for (int x = 0; x < 6; x++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
 			for (int y = 0; y < 5; y++) {
 				Tile temp = swapTiles[x, y];
 				swapTiles[x, y] = swapTiles[x, y + 1];
@@ -390,7 +390,7 @@ public class Match3Scene : Scene {
 
 		Dictionary<MatchItem, bool> swappedTiles = new Dictionary<MatchItem, bool>();
 
-		for (int x = 0; x < 6; x++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
 			for (int y = 5; y >= 0; y--) {
 				Tile tile = tiles[x, y];
 				if (tile.IsEmpty) {
@@ -420,7 +420,7 @@ public class Match3Scene : Scene {
 			}
 		}
 
-		for (int x = 0; x < 6; x++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
 			if (tiles[x, 0].IsEmpty) {
 				int y;
 				for (y = 5; y >= 0; y--) {
@@ -606,8 +606,8 @@ public class Match3Scene : Scene {
 
 	public TilePoint FindSpecialTilePoint() {
 		TilePoint tilePoint = new TilePoint(-1, -1);
-		for (int x = 0; x < 6; x++) {
-			for (int y = 0; y < 6; y++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				if (tiles[x, y].tileLevel == TileLevel.Match4 || tiles[x, y].tileType == TileType.Bomb) {
 					tilePoint = new TilePoint(x, y);
 					return tilePoint;
@@ -1179,8 +1179,8 @@ public class Match3Scene : Scene {
 	
 	void InitBentoBombPowerup() {
 		while (true) {
-			int x = Random.Range(0, 6);
-			int y = Random.Range(0, 6);
+			int x = Random.Range(0, GameState.TILE_WIDTH);
+			int y = Random.Range(0, GameState.TILE_HEIGHT);
 			
 			MatchItem matchItem = FindTile(new TilePoint(x, y));
 			if (matchItem.tile.tileLevel == TileLevel.Normal && 
@@ -1221,8 +1221,8 @@ public class Match3Scene : Scene {
 	void InitThreePowerup() {
 		int spawnMatch4 = 0;
 		while (true) {
-			int x = Random.Range(0, 6);
-			int y = Random.Range(0, 6);
+			int x = Random.Range(0, GameState.TILE_WIDTH);
+			int y = Random.Range(0, GameState.TILE_HEIGHT);
 			
 			MatchItem matchItem = FindTile(new TilePoint(x, y));
 			if (matchItem.tile.tileLevel == TileLevel.Normal && 
@@ -1290,8 +1290,8 @@ public class Match3Scene : Scene {
 		yield return new WaitForSeconds(RESHUFFLE_WAIT_TIME);
 		
 		List<TilePoint> tilePoints = new List<TilePoint>();
-		for(int x = 0; x < 6; x++) {
-			for(int y = 0; y < 6; y++) {
+		for(int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for(int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				tilePoints.Add(new TilePoint(x, y));
 			}
 		}
@@ -1333,8 +1333,8 @@ public class Match3Scene : Scene {
 				float pumpkinRandom = Random.Range(0f, 1f);
 				if (pumpkinRandom < GameState.PUMPKIN_APPEAR_CHANCE) {
 					int pumpkinCount = 0;
-					for (int x = 0; x < 6; x++) {
-						for (int y = 0; y < 6; y++) {
+					for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+						for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 							if (tiles[x, y] != null && tiles[x, y].tileConfigId == TileConfigId.Pumpkin) {
 								pumpkinCount++;
 							}
@@ -1356,8 +1356,8 @@ public class Match3Scene : Scene {
 				float candyCaneRandom = Random.Range(0f, 1f);
 				if (candyCaneRandom < GameState.CANDY_CANE_APPEAR_CHANCE) {
 					int candyCaneCount = 0;
-					for (int x = 0; x < 6; x++) {
-						for (int y = 0; y < 6; y++) {
+					for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+						for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 							if (tiles[x, y] != null && tiles[x, y].tileConfigId == TileConfigId.CandyCane) {
 								candyCaneCount++;
 							}
@@ -1379,8 +1379,8 @@ public class Match3Scene : Scene {
 				float easterEggRandom = Random.Range(0f, 1f);
 				if (easterEggRandom < GameState.EASTER_EGG_APPEAR_CHANCE) {
 					int easterEggCount = 0;
-					for (int x = 0; x < 6; x++) {
-						for (int y = 0; y < 6; y++) {
+					for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+						for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 							if (tiles[x, y] != null && tiles[x, y].tileConfigId == TileConfigId.EasterEgg) {
 								easterEggCount++;
 							}

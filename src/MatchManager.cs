@@ -45,8 +45,8 @@ public class MatchManager : MonoBehaviour {
 
 		List<TilePoint[]> datas = new List<TilePoint[]>();
 
-		for (int x = 0; x < 6; x++) {
-			for (int y = 0; y < 6; y++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				Tile t = tiles[x, y];
 				if (t.IsEmpty) {
 					continue;
@@ -132,8 +132,8 @@ public class MatchManager : MonoBehaviour {
 		
 		List<TilePoint[]> datas = new List<TilePoint[]>();
 
-		for (int y = 0; y < 6; y++) {
-			for (int x = 0; x < 6; x++) {
+		for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
+			for (int x = 0; x < GameState.TILE_WIDTH; x++) {
 				Tile t = tiles[x, y];
 				if (t.IsEmpty) {
 					continue;
@@ -287,8 +287,8 @@ public class MatchManager : MonoBehaviour {
 	void TriggerSpecialTiles(Tile[,] tiles) {
 		Dictionary<TilePoint, bool> toTriggerTiles = new Dictionary<TilePoint, bool>();
 
-		for (int x = 0; x < 6; x++) {
-			for (int y = 0; y < 6; y++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				if (matchResult.matchResultTiles[x, y] != null) {
 					TilePoint tilePoint = new TilePoint(x, y);
 					if (!toTriggerTiles.ContainsKey(tilePoint) && tiles[x, y].tileLevel != TileLevel.Empty && !(tiles[x, y].tileLevel == TileLevel.Normal && tiles[x, y].tileType != TileType.Bomb)) {
@@ -322,7 +322,7 @@ public class MatchManager : MonoBehaviour {
 	void TriggerMatch4Tile(Tile[,] tiles, Dictionary<TilePoint, bool> toTriggerTiles, Dictionary<TilePoint, bool> newToTriggerTiles, MatchResultTile matchResultTile, TilePoint tilePoint) {
 		if (matchResultTile.matchType == MatchType.Column || matchResultTile.matchType == MatchType.Match4Row) {
 			currentResultId++;
-			for (int y = 0; y < 6; y++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				MatchResultTile currentMatchResultTile = GetMatchResultTile(tilePoint.x, y, true);
 				currentMatchResultTile.matchType = MatchType.Match4Column;
 				currentMatchResultTile.resultId = currentResultId;
@@ -330,7 +330,7 @@ public class MatchManager : MonoBehaviour {
 			}
 		} else if (matchResultTile.matchType == MatchType.Row || matchResultTile.matchType == MatchType.Match4Column || matchResultTile.matchType == MatchType.Bomb) {
 			currentResultId++;
-			for (int x = 0; x < 6; x++) {
+			for (int x = 0; x < GameState.TILE_WIDTH; x++) {
 				MatchResultTile currentMatchResultTile = GetMatchResultTile(x, tilePoint.y, true);
 				currentMatchResultTile.matchType = MatchType.Match4Row;
 				currentMatchResultTile.resultId = currentResultId;
@@ -368,7 +368,7 @@ public class MatchManager : MonoBehaviour {
 
 	MatchResultTile GetMatchResultTile(int x, int y, bool createIfEmpty) {
 		MatchResultTile result = null;
-		if (x >= 0 && x < 6 && y >= 0 && y < 6) {
+		if (x >= 0 && x < GameState.TILE_WIDTH && y >= 0 && y < GameState.TILE_HEIGHT) {
 			if (matchResult.matchResultTiles[x, y] != null) {
 				result = matchResult.matchResultTiles[x, y];
 			} else {
@@ -383,8 +383,8 @@ public class MatchManager : MonoBehaviour {
 	}
 
 	void GroupMatchResults() {
-		for (int x = 0; x < 6; x++) {
-			for (int y = 0; y < 6; y++) {
+		for (int x = 0; x < GameState.TILE_WIDTH; x++) {
+			for (int y = 0; y < GameState.TILE_HEIGHT; y++) {
 				MatchResultTile matchResultTile = GetMatchResultTile(x, y, false);
 				if (matchResultTile != null) {
 					if (!matchResult.matches.ContainsKey(matchResultTile.resultId)) {

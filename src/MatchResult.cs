@@ -24,7 +24,7 @@ public class MatchResult {
 
 	public MatchResult() {
 		matches = new Dictionary<int, List<TilePoint>>();
-		matchResultTiles = new MatchResultTile[6, 6];
+		matchResultTiles = new MatchResultTile[GameState.TILE_WIDTH, GameState.TILE_HEIGHT];
 	}
 
 	public void Clear() {
