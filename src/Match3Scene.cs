@@ -50,7 +50,7 @@ public class Match3Scene : Scene {
 	public float initialFrenzyTime;
 	float frenzyTimeLeft;
 	public NotifyPanel notifyPanel;
-	public float idleTimeHint = 3f;
+	public float idleTimeHint = IDLE_TIME_SHOW_HINT;
 	public SpriteRenderer choice;
 	public SpriteRenderer hint;
 	public AvatarSprite cashier;
@@ -135,10 +135,10 @@ public class Match3Scene : Scene {
 			GameState.Instance.RequestInterstitialAd();
 		}
 		
-		currentDayTileConfigIds = new TileConfigId[5];
+		currentDayTileConfigIds = new TileConfigId[GameState.TILE_TYPE_PER_DAY];
 		cashier.Equip(GameState.Instance.me.GetCurrentGacha());
 		
-		continueMovesCount = 2;
+		continueMovesCount = GameState.LOSE_CONTINUE_TIMES;
 
 		// INIT ALL ITEMS
 		idleTimeoutTime = 0.0f;
@@ -669,7 +669,7 @@ public class Match3Scene : Scene {
 					if (goalManager.CheckCompletedGoals() == false) {
 						achieveGoalConfig = DayCollection.dayConfigs[GameState.Instance.currentDay].goalConfig;
 						if (achieveGoalConfig.goalConfigId == GoalConfigId.Score) {
-							scoreWithCombo = scoreManager.GetCurrentScore() + maxCombo * 100;
+							scoreWithCombo = scoreManager.GetCurrentScore() + maxCombo * GameState.HIGHEST_COMBO_SCORE_MULTIPLIER;
 							if (scoreWithCombo < achieveGoalConfig.amount) {
 								ShowGameOverMenu();
 								currentMode = GameModeId.Normal;
@@ -791,7 +791,7 @@ public class Match3Scene : Scene {
 				if (oldUnlocked == GameState.Instance.currentDay) {
 					int nextDay = GameState.Instance.currentDay + 1;
 					GameState.Instance.me.SetUnlockedDay(nextDay);
-					if (nextDay < 300) {
+					if (nextDay < GameState.DAY_COUNT) {
 						GameState.Instance.me.SetTravelToLevel(1);
 						if (nextDay == 100 || nextDay == 200) {
 							MenuManager.Instance.upgradeMenu.Init();
@@ -840,11 +840,11 @@ public class Match3Scene : Scene {
 				GameState.Instance.me.SetEasterEgg2017Count(easterEggCount + pumpkinMatchCount);
 			}
 			
-			if (GameState.Instance.currentDay >= 4 && GameState.Instance.me.isAskRating == -1 && GameState.Instance.me.gender == 0) {
+			if (GameState.Instance.currentDay >= GameState.DAY_ASK_RATING && GameState.Instance.me.isAskRating == -1 && GameState.Instance.me.gender == 0) {
 				GameState.Instance.me.SetIsAskRating(0);
 			}
 
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 
 			currentMode = GameModeId.Normal;
 		}
@@ -871,11 +871,11 @@ public class Match3Scene : Scene {
 		if (dayConfig.dayMode == DayMode.Normal || dayConfig.dayMode == DayMode.Frenzy) {
 			if (DayCollection.GetDayStarRating(GameState.Instance.currentDay, scoreManager.GetCurrentScore()) == 3) {
 				if (GameState.Instance.me.HasThreeStarReward(GameState.Instance.currentDay) == false) {
-					GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + 5);
+					GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + GameState.THREE_STAR_DIAMOND_REWARD);
 					GameState.Instance.me.AddThreeStarReward(GameState.Instance.currentDay);
 					
 					GameState.Instance.askedToOverwriteData = false;
-					GameState.Instance.SaveDataToServer(1, true);
+					GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 					hasReward = true;
 				}
 			}
@@ -972,7 +972,7 @@ public class Match3Scene : Scene {
 		}
 		
 		if (hasUpdateAchievement == true) {
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 	}
 
@@ -1339,13 +1339,13 @@ public class Match3Scene : Scene {
 								pumpkinCount++;
 							}
 							
-							if (pumpkinCount >= 3) {
+							if (pumpkinCount >= PUMPKIN_MAX_COUNT) {
 								break;
 							}
 						}
 					}
 					
-					if (pumpkinCount < 3) {
+					if (pumpkinCount < PUMPKIN_MAX_COUNT) {
 						tileConfigId = TileConfigId.Pumpkin;
 						hasSpecialTile = true;
 					}
@@ -1562,7 +1562,7 @@ public class Match3Scene : Scene {
 		MenuManager.Instance.purchaseDiamondMenu.UpdateAdsLabel();
 		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.PurchaseDiamonds, IAPCollection.iapConfigs[iapConfigId].diamondValue);
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 	}
 	
 	public void OnOptionsClick() {

@@ -110,9 +110,9 @@ public class ScoreManager : MonoBehaviour {
 				customerMultiplier = CustomerCollection.customerConfigs[scoreData.customerConfigId].multiplier;
 			}
 
-			float comboMultiplier = (scoreData.combo - 1) * 0.2f;
-			if (comboMultiplier > 2f) {
-				comboMultiplier = 2f;
+			float comboMultiplier = (scoreData.combo - 1) * GameState.COMBO_MULTIPLIER;
+			if (comboMultiplier > GameState.COMBO_MAX_MULTIPLIER) {
+				comboMultiplier = GameState.COMBO_MAX_MULTIPLIER;
 			}
 			if (scoreData.combo > highestCombo) {
 				highestCombo = scoreData.combo;
@@ -232,7 +232,7 @@ public class ScoreManager : MonoBehaviour {
 	IEnumerator DoAddMaxComboBonus(float timeDelay) {
 		yield return new WaitForSeconds(timeDelay);
 
-		int maxComboBonus = (match3Scene.GetMaxCombo() - 1) * 100;
+		int maxComboBonus = (match3Scene.GetMaxCombo() - 1) * GameState.HIGHEST_COMBO_SCORE_MULTIPLIER;
 		currentScore	 += maxComboBonus;
 		if (GameState.Instance.currentDay != -1) {
 			UpdateStarRatingBar();
