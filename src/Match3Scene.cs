@@ -394,18 +394,18 @@ public class Match3Scene : Scene {
 			for (int y = 5; y >= 0; y--) {
 				Tile tile = tiles[x, y];
 				if (tile.IsEmpty) {
-					int lastEmptyYIndex = -1;
+					int fallingTileYIndex = -1;
 					for (int y1 = y - 1; y1 >= 0; y1--) {
 						if (tiles[x, y1].IsEmpty == false) {
 							if (tiles[x, y1].tileStatus == TileStatus.Idle) {
-								lastEmptyYIndex = y1;
+								fallingTileYIndex = y1;
 							}
 							break;
 						}
 					}
-					if (lastEmptyYIndex != -1) {
+					if (fallingTileYIndex != -1) {
 						MatchItem matchItemA = FindTile(new TilePoint(x, y));
-						MatchItem matchItemB = FindTile(new TilePoint(x, lastEmptyYIndex));
+						MatchItem matchItemB = FindTile(new TilePoint(x, fallingTileYIndex));
 
 						DoSwapTile(matchItemA, matchItemB);
 
