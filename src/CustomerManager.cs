@@ -128,8 +128,8 @@ public class CustomerManager : MonoBehaviour {
 		if (TutorialManager.Instance.currentTutorial != -1 && TutorialManager.Instance.customerTiles != null) {
 			for(int i = 0; i < 3; i++) {
 				//random customer
-				int randomWeightedCustomerId = UnityEngine.Random.Range(0, weightedCustomerIds.Count);
-				CustomerConfigId randomCustomerConfigId = weightedCustomerIds[randomWeightedCustomerId];
+				int randomIndex = UnityEngine.Random.Range(0, weightedCustomerIds.Count);
+				CustomerConfigId randomCustomerConfigId = weightedCustomerIds[randomIndex];
 				
 				//set customer needs
 				TileConfigId tileConfigId = TutorialManager.Instance.customerTiles[i];
@@ -249,16 +249,16 @@ public class CustomerManager : MonoBehaviour {
 		BobFirstSpeechBubble ();
 	}
 
-	void RandomCustomer(int customerId){
+	void RandomCustomer(int slot){
 		//random customer
-		int randomWeightedCustomerId = UnityEngine.Random.Range(0, weightedCustomerIds.Count);
-		CustomerConfigId randomCustomerConfigId = weightedCustomerIds[randomWeightedCustomerId];
+		int randomIndex = UnityEngine.Random.Range(0, weightedCustomerIds.Count);
+		CustomerConfigId randomCustomerConfigId = weightedCustomerIds[randomIndex];
 		
 		//set customer needs
 		TileConfigId tileConfigId = match3Scene.RandomTile(true);
 		// For the back slot, the tile is re-rolled while it matches both the middle slot's tile
 		// and the tile the back slot already holds.
-		if (customerId == 2) {
+		if (slot == 2) {
 			while(true){
 				if(customers[1].tileConfigId == customers[2].tileConfigId && customers[1].tileConfigId == tileConfigId){
 					tileConfigId = match3Scene.RandomTile(true);
@@ -267,12 +267,12 @@ public class CustomerManager : MonoBehaviour {
 				}
 			}
 		}
-		Customer customer = customers [customerId];
+		Customer customer = customers [slot];
 		customer.UpdateCustomer (randomCustomerConfigId, tileConfigId);
 	}
 
-	void HideCustomer(int customerId){
-		Customer customer = customers [customerId];
+	void HideCustomer(int slot){
+		Customer customer = customers [slot];
 		customer.isActive = false;
 		customer.holder.gameObject.SetActive (false);
 	}
