@@ -152,21 +152,21 @@ public class GoalManager : MonoBehaviour {
 	
 	public void CheckTileGoal(TileConfigId tileConfigId, TileLevel level, TileLevel newTileLevel, TileType newTileType) {
 		GoalProgress goalProgress = null;
-		bool isNormal = true;
+		bool isBombGoal = true;
 
-		// check for normal level
+		// check for the bento bomb goal
 		goalProgresses[GoalConfigId.Tile].TryGetValue(16, out goalProgress);
 		
-		// if normal level goal wasn't found, locate base tile
+		// if the bento bomb goal wasn't found, locate base tile
 		if (goalProgress == null) {
-			isNormal = false;
+			isBombGoal = false;
 			goalProgresses[GoalConfigId.Tile].TryGetValue((int)tileConfigId, out goalProgress);
 		}
 		
 		if (goalProgress != null) {
-			if ((!isNormal && level == TileLevel.Normal && goalProgress.level == 1) || 
-			    (!isNormal && newTileLevel == TileLevel.Match4 && goalProgress.level == 2)  ||
-			    (isNormal && newTileType == TileType.Bomb && goalProgress.level == 1)			    
+			if ((!isBombGoal && level == TileLevel.Normal && goalProgress.level == 1) || 
+			    (!isBombGoal && newTileLevel == TileLevel.Match4 && goalProgress.level == 2)  ||
+			    (isBombGoal && newTileType == TileType.Bomb && goalProgress.level == 1)			    
 			    ) 
 			{
 				goalProgress.current++;
