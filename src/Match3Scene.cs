@@ -518,7 +518,7 @@ public class Match3Scene : Scene {
 	}
 
 	void OnTileMoveComplete(TweenEvent data) {
-		((data.parms[0] as MatchItem).tile as Tile).tileStatus = TileStatus.Idle;
+		(data.parms[0] as MatchItem).tile.tileStatus = TileStatus.Idle;
 	}
 
 	void DoStarEffect(Vector3 pos, int type) {
@@ -526,8 +526,7 @@ public class Match3Scene : Scene {
 			return;
 		}
 		pos += grid.transform.localPosition + puzzle.transform.localPosition;
-		GameObject effect = GameObject.Instantiate(starEffectPrefabs[0]);
-		Transform effectTransform = effect.transform;
+		Transform effectTransform = GameObject.Instantiate(starEffectPrefabs[0]).transform;
 		effectTransform.SetParent(scenePanel.transform);
 		Vector3[] pathPoints1 = new Vector3[]{pos, new Vector3(0f, 150f, 0f)};
 		effectTransform.localPosition = pos;
@@ -824,20 +823,16 @@ public class Match3Scene : Scene {
 				}
 			}
 
-			int playerZeny = GameState.Instance.me.zeny;
-			GameState.Instance.me.SetZeny(playerZeny + currentScore);
+			GameState.Instance.me.SetZeny(GameState.Instance.me.zeny + currentScore);
 
 			if(GameState.HALLOWEEN_EVENT) {
-				int currentPumpkinCount = GameState.Instance.me.pumpkin2016Count;
-				GameState.Instance.me.SetPumpkin2016Count(currentPumpkinCount + pumpkinMatchCount);
+				GameState.Instance.me.SetPumpkin2016Count(GameState.Instance.me.pumpkin2016Count + pumpkinMatchCount);
 			}
 			else if (GameState.XMAS_EVENT) {
-				int currentCandyCaneCount = GameState.Instance.me.candyCane2016Count;
-				GameState.Instance.me.SetCandyCane2016Count(currentCandyCaneCount + pumpkinMatchCount);
+				GameState.Instance.me.SetCandyCane2016Count(GameState.Instance.me.candyCane2016Count + pumpkinMatchCount);
 			}
 			else if (GameState.EASTER_EVENT) {
-				int easterEggCount = GameState.Instance.me.easterEgg2017Count;
-				GameState.Instance.me.SetEasterEgg2017Count(easterEggCount + pumpkinMatchCount);
+				GameState.Instance.me.SetEasterEgg2017Count(GameState.Instance.me.easterEgg2017Count + pumpkinMatchCount);
 			}
 			
 			if (GameState.Instance.currentDay >= GameState.DAY_ASK_RATING && GameState.Instance.me.isAskRating == -1 && GameState.Instance.me.gender == 0) {
@@ -1128,8 +1123,7 @@ public class Match3Scene : Scene {
 	
 	public void UpdateMovesLeft(int newMovesLeft) {
 		movesLeft = newMovesLeft;
-		string movesLeftString = movesLeft.ToString();
-		movesAmount.text = movesLeftString;
+		movesAmount.text = movesLeft.ToString();
 	}
 
 	private void SpawnServedItem(Vector3 tilePosition, TileConfigId tileConfigId) {
