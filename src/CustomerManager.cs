@@ -133,8 +133,7 @@ public class CustomerManager : MonoBehaviour {
 				
 				//set customer needs
 				TileConfigId tileConfigId = TutorialManager.Instance.customerTiles[i];
-				Customer customer = customers[i];
-				customer.UpdateCustomer(randomCustomerConfigId, tileConfigId);
+				customers[i].UpdateCustomer(randomCustomerConfigId, tileConfigId);
 			}
 		} else {
 			for (int i = 0; i < customers.Length; i++) {
@@ -267,8 +266,7 @@ public class CustomerManager : MonoBehaviour {
 				}
 			}
 		}
-		Customer customer = customers [slot];
-		customer.UpdateCustomer (randomCustomerConfigId, tileConfigId);
+		customers [slot].UpdateCustomer (randomCustomerConfigId, tileConfigId);
 	}
 
 	void HideCustomer(int slot){
@@ -289,7 +287,7 @@ public class CustomerManager : MonoBehaviour {
 	}
 
 	void SpawnDestroyEffect(Customer customer){
-		GameObject destroyEffect = GameObject.Instantiate (match3Scene.explosionPrefab) as GameObject;
+		GameObject destroyEffect = GameObject.Instantiate (match3Scene.explosionPrefab);
 		destroyEffect.transform.SetParent (customer.holder.parent);
 		destroyEffect.transform.localPosition = new Vector3 (customer.holder.localPosition.x, customer.holder.localPosition.y + 100, -5f);
 	}

@@ -172,7 +172,7 @@ public class ScoreManager : MonoBehaviour {
 			scoreObject.SetActive(true);
 			explosionScorePool.RemoveAt(explosionScorePool.Count - 1);
 		} else {
-			scoreObject = GameObject.Instantiate(explosionScorePrefab) as GameObject;
+			scoreObject = GameObject.Instantiate(explosionScorePrefab);
 		}
 		scoreObject.transform.SetParent(scoreArea.transform);
 		scoreObject.transform.localScale = Vector3.one;
@@ -180,8 +180,7 @@ public class ScoreManager : MonoBehaviour {
 		Text dfLabel	 = scoreObject.GetComponent<Text>();
 		dfLabel.text	 = GameUtil.FormatInteger(matchScore);
 
-		Vector2 tilePosition		 = new Vector2(position.x, position.y + 0.02f);
-		dfLabel.GetComponent<RectTransform>().anchoredPosition = GameState.Instance.ConvertWorldToCanvas(tilePosition);
+		dfLabel.GetComponent<RectTransform>().anchoredPosition = GameState.Instance.ConvertWorldToCanvas(new Vector2(position.x, position.y + 0.02f));
 		Vector2 newAnchoredPosition = dfLabel.GetComponent<RectTransform>().anchoredPosition;
 		newAnchoredPosition.y += 300;
 
@@ -191,8 +190,8 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	void onScoreTweenComplete(TweenEvent e) {
-		(((object[])e.parms)[0] as GameObject).SetActive(false);
-		explosionScorePool.Add(((object[])e.parms)[0] as GameObject);
+		(e.parms[0] as GameObject).SetActive(false);
+		explosionScorePool.Add(e.parms[0] as GameObject);
 	}
 
 	void SpawnComboPrefab(int combo) {
@@ -202,7 +201,7 @@ public class ScoreManager : MonoBehaviour {
 			comboObject.SetActive(true);
 			comboMultiplierPool.RemoveAt(comboMultiplierPool.Count - 1);
 		} else {
-			comboObject = GameObject.Instantiate(comboMultiplierPrefab) as GameObject;
+			comboObject = GameObject.Instantiate(comboMultiplierPrefab);
 		}
 		comboObject.transform.SetParent(scoreArea.transform);
 		comboObject.transform.localScale = Vector3.one;
@@ -210,8 +209,7 @@ public class ScoreManager : MonoBehaviour {
 		Text dfLabel	 = comboObject.GetComponent<Text>();
 		dfLabel.text	 = GameUtil.FormatInteger(combo);
 
-		Vector2 tilePosition		 = new Vector2(162.68f, 0);
-		dfLabel.GetComponent<RectTransform>().anchoredPosition = tilePosition;
+		dfLabel.GetComponent<RectTransform>().anchoredPosition = new Vector2(162.68f, 0);
 		Vector2 newAnchoredPosition = dfLabel.GetComponent<RectTransform>().anchoredPosition;
 		newAnchoredPosition.y += 120;
 
@@ -221,8 +219,8 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	void onComboTweenComplete(TweenEvent e) {
-		(((object[])e.parms)[0] as GameObject).SetActive(false);
-		comboMultiplierPool.Add(((object[])e.parms)[0] as GameObject);
+		(e.parms[0] as GameObject).SetActive(false);
+		comboMultiplierPool.Add(e.parms[0] as GameObject);
 	}
 
 	public void AddMaxComboBonus(float timeDelay) {
@@ -245,15 +243,14 @@ public class ScoreManager : MonoBehaviour {
 			maxComboBonusObject.SetActive(true);
 			maxComboBonusPool.RemoveAt(maxComboBonusPool.Count - 1);
 		} else {
-			maxComboBonusObject = GameObject.Instantiate(maxComboBonusPrefab) as GameObject;
+			maxComboBonusObject = GameObject.Instantiate(maxComboBonusPrefab);
 		}
 		maxComboBonusObject.transform.SetParent(scoreArea.transform);
 
 		Text dfLabel	 = maxComboBonusObject.GetComponent<Text>();
 		dfLabel.text	 = string.Format(Language.Get("MAX_COMBO_BONUS_AMOUNT"), GameUtil.FormatInteger(maxComboBonus));
 
-		Vector2 tilePosition		 = new Vector2(-388.0f, 0);
-		dfLabel.GetComponent<RectTransform>().anchoredPosition = tilePosition;
+		dfLabel.GetComponent<RectTransform>().anchoredPosition = new Vector2(-388.0f, 0);
 		Vector2 newAnchoredPosition = dfLabel.GetComponent<RectTransform>().anchoredPosition;
 		newAnchoredPosition.y += 120;
 
@@ -267,8 +264,8 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	void onMaxComboTweenComplete(TweenEvent e) {
-		(((object[])e.parms)[0] as GameObject).SetActive(false);
-		maxComboBonusPool.Add(((object[])e.parms)[0] as GameObject);
+		(e.parms[0] as GameObject).SetActive(false);
+		maxComboBonusPool.Add(e.parms[0] as GameObject);
 	}
 
 	public int GetCurrentScore() {
