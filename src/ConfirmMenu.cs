@@ -160,12 +160,12 @@ public class ConfirmMenu : Menu {
 
 	private void ConfirmUnlockDay() {
 		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond - 50);
-		List<string> match3ScoreStr = GameState.Instance.me.GetRoadBlockData(itemId);
-		int starContinue = 3;
-		if (match3ScoreStr != null) {
-			starContinue -= match3ScoreStr.Count;
+		List<string> roadBlockDatum = GameState.Instance.me.GetRoadBlockData(itemId);
+		int helpsLeft = 3;
+		if (roadBlockDatum != null) {
+			helpsLeft -= roadBlockDatum.Count;
 		}
-		for (int i = 0; i < starContinue; i ++) {
+		for (int i = 0; i < helpsLeft; i ++) {
 			GameState.Instance.me.SetRoadBlockData(itemId, "pass");
 		}
 		GameState.Instance.askedToOverwriteData = false;
