@@ -16,7 +16,7 @@ public class AskEnjoyingMenu : Menu {
 	IEnumerator doShowRatingPage(){
 		GameState.Instance.me.SetIsAskRating(1);		
 		//Add 100 diamonds to reward the rating
-		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + 100);
+		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + GameState.GIVE_RATING_DIAMOND_REWARD);
 		
 		HideMenu();
 
@@ -26,8 +26,8 @@ public class AskEnjoyingMenu : Menu {
 		yield return new WaitForSeconds(1.0f);
 		Application.OpenURL("market://details?id=com.syderex.konbini");
 		
-		GameState.Instance.me.SetShowRewardMsgForRating(1);
-		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, 100);
+		GameState.Instance.me.SetShowRewardMsgForRating(GameState.SHOW_REWARD_MSG_FOR_RATING);
+		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, GameState.GIVE_RATING_DIAMOND_REWARD);
 	}
 
 	public void OnNoButtonClick(){

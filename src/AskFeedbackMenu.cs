@@ -27,7 +27,7 @@ public class AskFeedbackMenu : Menu {
 		yield return new WaitForSeconds(1.0f);
 		SendEmail("support@syderex.com", Language.Get("FEEDBACK_EMAIL_SUBJECT"), Language.Get("FEEDBACK_EMAIL_BODY"));
 		
-		GameState.Instance.me.SetShowRewardMsgForRating(2);
+		GameState.Instance.me.SetShowRewardMsgForRating(GameState.SHOW_REWARD_MSG_FOR_FEEDBACK);
 		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveFeedbackDiamonds, 100);
 	}
 

@@ -12,7 +12,7 @@ public class AskRatingMenu : Menu {
 		GameState.Instance.me.SetIsAskRating(1);
 
 		//Add 100 diamonds to award the user who made feedback
-		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + 100);
+		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond + GameState.GIVE_RATING_DIAMOND_REWARD);
 
 		CloseMenu();
 
@@ -21,8 +21,8 @@ public class AskRatingMenu : Menu {
 
 		Application.OpenURL("market://details?id=com.syderex.konbini");
 
-		GameState.Instance.me.SetShowRewardMsgForRating(1);
-		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, 100);
+		GameState.Instance.me.SetShowRewardMsgForRating(GameState.SHOW_REWARD_MSG_FOR_RATING);
+		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds, GameState.GIVE_RATING_DIAMOND_REWARD);
 	}
 
 	public void OnCloseClick(){
