@@ -28,7 +28,7 @@ public class ConfirmMenu : Menu {
 			break;
 		case ConfirmMenuType.ConfirmUnlockDay:
 			titleLabel.text = Language.Get("UNLOCK_STAGES");
-			descriptionLabel.text = string.Format(Language.Get("UNLOCK_STAGES_USING_DIAMOND"), 50);
+			descriptionLabel.text = string.Format(Language.Get("UNLOCK_STAGES_USING_DIAMOND"), GameState.UNLOCK_DAY_DIAMOND_COST);
 			break;
 		case ConfirmMenuType.ConfirmPurchaseZeny:
 			titleLabel.text = Language.Get("PURCHASE_COINS");
@@ -43,17 +43,17 @@ public class ConfirmMenu : Menu {
 		case ConfirmMenuType.ConfirmSellGacha:
 			int extraGachaCount = GameState.Instance.me.GetGachaCount((GachaConfigId)itemId)-1;
 			GachaConfig gachaConfig = GachaCollection.gachaConfigs[(GachaConfigId)itemId];
-			int sellPrice = extraGachaCount * 1000 * gachaConfig.rarity;
+			int sellPrice = extraGachaCount * GameState.SELL_GACHA_ZENY_PER_STAR_AMOUNT * gachaConfig.rarity;
 			titleLabel.text = Language.Get("DISMISS_STAFF");
 			descriptionLabel.text = string.Format(Language.Get("DISMISS_CHARACTER_CONFIRM"), GameUtil.FormatInteger(extraGachaCount), gachaConfig.name, GameUtil.FormatInteger(sellPrice));
 			break;
 		case ConfirmMenuType.ConfirmRegularHire:
 			titleLabel.text = Language.Get("REGULAR_HIRE");
-			descriptionLabel.text = string.Format(Language.Get("REGULAR_HIRE_CONFIRM"), GameUtil.FormatInteger(10000));
+			descriptionLabel.text = string.Format(Language.Get("REGULAR_HIRE_CONFIRM"), GameUtil.FormatInteger(GameState.REGULAR_HIRE_ZENY_COST));
 			break;
 		case ConfirmMenuType.ConfirmSpecialHire:
 			titleLabel.text = Language.Get("SPECIAL_HIRE");
-			descriptionLabel.text = string.Format(Language.Get("SPECIAL_HIRE_CONFIRM"), GameUtil.FormatInteger(200));
+			descriptionLabel.text = string.Format(Language.Get("SPECIAL_HIRE_CONFIRM"), GameUtil.FormatInteger(GameState.SPECIAL_HIRE_DIAMOND_COST));
 			break;
 		case ConfirmMenuType.ConfirmShowVideoAdContinueGame:
 			titleLabel.text = Language.Get("FREE_POWERUP");
@@ -159,7 +159,7 @@ public class ConfirmMenu : Menu {
 	}
 
 	private void ConfirmUnlockDay() {
-		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond - 50);
+		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond - GameState.UNLOCK_DAY_DIAMOND_COST);
 		List<string> roadBlockDatum = GameState.Instance.me.GetRoadBlockData(itemId);
 		int helpsLeft = 3;
 		if (roadBlockDatum != null) {
@@ -202,7 +202,7 @@ public class ConfirmMenu : Menu {
 		GachaConfigId gachaConfigId = (GachaConfigId)itemId;
 		int extraGachaCount = GameState.Instance.me.GetGachaCount(gachaConfigId)-1;
 		GachaConfig gachaConfig = GachaCollection.gachaConfigs[(GachaConfigId)itemId];
-		int sellPrice = extraGachaCount * 1000 * gachaConfig.rarity;
+		int sellPrice = extraGachaCount * GameState.SELL_GACHA_ZENY_PER_STAR_AMOUNT * gachaConfig.rarity;
 		GameState.Instance.me.SetZeny(GameState.Instance.me.zeny + sellPrice);
 		GameState.Instance.me.SellExtraGachas(gachaConfigId);
 		GameState.Instance.SaveDataToServer(0, true);

@@ -218,7 +218,7 @@ public class GachaMenu : Menu {
 
 	public void OnRegularHireClick()
 	{
-		if(GameState.Instance.me.zeny >= 10000)
+		if(GameState.Instance.me.zeny >= GameState.REGULAR_HIRE_ZENY_COST)
 		{
 			if(this.HireGachaFunc != null)
 			{
@@ -233,7 +233,7 @@ public class GachaMenu : Menu {
 
 	public void OnSpecialHireClick()
 	{
-		if(GameState.Instance.me.diamond >= 200)
+		if(GameState.Instance.me.diamond >= GameState.SPECIAL_HIRE_DIAMOND_COST)
 		{
 			if(this.HireGachaFunc != null)
 			{
