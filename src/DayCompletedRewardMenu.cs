@@ -84,7 +84,7 @@ public class DayCompletedRewardMenu : Menu
 			menuLabel.text = string.Format(Language.Get("STAGE_NUMBER_COMPLETED"), dayId + 1);
 
 			rewardSprite.sprite = GameState.Instance.loadSprite("Materials/Icons/ico_diamond1_300");
-			descriptionLabel.text = string.Format(Language.Get("CONGRATULATIONS_REACH_THREE_STAR"), GameUtil.FormatInteger(5));
+			descriptionLabel.text = string.Format(Language.Get("CONGRATULATIONS_REACH_THREE_STAR"), GameUtil.FormatInteger(GameState.THREE_STAR_DIAMOND_REWARD));
 			collectButton.gameObject.SetActive(false);
 			nextButton.gameObject.SetActive(true);
 		}
@@ -124,7 +124,7 @@ public class DayCompletedRewardMenu : Menu
 			bigMessageLabel.gameObject.SetActive(false);
 
 			menuLabel.text = Language.Get("CONGRATULATIONS") + "!";
-			descriptionLabel.text = string.Format(Language.Get("CONGRATULATIONS_INVITED_FRIEND_REWARD"), 5, Language.Get("DIAMOND"));
+			descriptionLabel.text = string.Format(Language.Get("CONGRATULATIONS_INVITED_FRIEND_REWARD"), GameState.INVITE_FRIEND_DIAMOND_REWARD, Language.Get("DIAMOND"));
 			rewardSprite.sprite = GameState.Instance.loadSprite("Materials/Icons/ico_diamond1_300");
 			collectButton.gameObject.SetActive(false);
 			nextButton.gameObject.SetActive(true);

@@ -88,10 +88,10 @@ public class FriendPanel : MonoBehaviour {
 		}
 		else
 		{
-			if(GameState.Instance.me.invitedFriends.Count < 100)
+			if(GameState.Instance.me.invitedFriends.Count < GameState.INVITE_FRIEND_REWARD_LIMIT)
 			{
 				zenyIcon.SetActive(true);
-				inviteButtonText.text = "+" + 5;
+				inviteButtonText.text = "+" + GameState.INVITE_FRIEND_DIAMOND_REWARD;
 				inviteButtonText.GetComponent<RectTransform>().offsetMin = new Vector2(35.8f, 7.8f);
 				inviteButtonText.alignment = TextAnchor.MiddleLeft;
 			}
@@ -114,7 +114,7 @@ public class FriendPanel : MonoBehaviour {
 		{
 			inviteButtonText.text = Language.Get("INVITED");
 		}
-		else if(GameState.Instance.me.invitedFriends.Count >= 100)
+		else if(GameState.Instance.me.invitedFriends.Count >= GameState.INVITE_FRIEND_REWARD_LIMIT)
 		{
 			inviteButtonText.text = Language.Get("INVITE");
 		}

@@ -76,23 +76,23 @@ public class FriendsMenu : Menu {
 
 		int invitedFriendCount = GameState.Instance.me.invitedFriends.Count;
 
-		if(invitedFriendCount > 100)
-			invitedFriendCount = 100;
+		if(invitedFriendCount > GameState.INVITE_FRIEND_REWARD_LIMIT)
+			invitedFriendCount = GameState.INVITE_FRIEND_REWARD_LIMIT;
 
 		currentlyInvitedFriend = invitedFriendCount;
-		this.inviteFriendsLabel.text = Language.Get("INVITE_FRIENDS") + " (" + invitedFriendCount + "/" + 100 + ")";
+		this.inviteFriendsLabel.text = Language.Get("INVITE_FRIENDS") + " (" + invitedFriendCount + "/" + GameState.INVITE_FRIEND_REWARD_LIMIT + ")";
 	}
 
 	public void OnInvitedFriend(string friendId)
 	{
 		int invitedFriendCount = GameState.Instance.me.invitedFriends.Count;
 
-		if(invitedFriendCount > 100)
-			invitedFriendCount = 100;
+		if(invitedFriendCount > GameState.INVITE_FRIEND_REWARD_LIMIT)
+			invitedFriendCount = GameState.INVITE_FRIEND_REWARD_LIMIT;
 
-		this.inviteFriendsLabel.text = Language.Get("INVITE_FRIENDS") + " (" + invitedFriendCount + "/" + 100 + ")";
+		this.inviteFriendsLabel.text = Language.Get("INVITE_FRIENDS") + " (" + invitedFriendCount + "/" + GameState.INVITE_FRIEND_REWARD_LIMIT + ")";
 
-		if(currentlyInvitedFriend < invitedFriendCount && invitedFriendCount == 100)
+		if(currentlyInvitedFriend < invitedFriendCount && invitedFriendCount == GameState.INVITE_FRIEND_REWARD_LIMIT)
 		{
 			// Update all friend panels
 			foreach(KeyValuePair<string, FriendPanel> fbFriendPair in friendPanels)
@@ -149,10 +149,10 @@ public class FriendsMenu : Menu {
 
 			int invitedFriendCount = GameState.Instance.me.invitedFriends.Count;
 
-			if(invitedFriendCount > 100)
-				invitedFriendCount = 100;
+			if(invitedFriendCount > GameState.INVITE_FRIEND_REWARD_LIMIT)
+				invitedFriendCount = GameState.INVITE_FRIEND_REWARD_LIMIT;
 			
-			this.inviteFriendsLabel.text = Language.Get("INVITE_FRIENDS") + " (" + invitedFriendCount + "/" + 100 + ")";
+			this.inviteFriendsLabel.text = Language.Get("INVITE_FRIENDS") + " (" + invitedFriendCount + "/" + GameState.INVITE_FRIEND_REWARD_LIMIT + ")";
 		}
 
 		searchFriendLabel.text = Language.Get("ENTER_A_NAME");
