@@ -63,7 +63,7 @@ public class MessageMenu : Menu
                 panel = messagePanelPrefab.GetComponent<MessagePanel>();
             } else
             {
-                GameObject panelObject = Instantiate(messagePanelPrefab) as GameObject;
+                GameObject panelObject = Instantiate(messagePanelPrefab);
                 panel = panelObject.GetComponent<MessagePanel>();
             }
 

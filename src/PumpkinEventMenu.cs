@@ -73,7 +73,7 @@ public class PumpkinEventMenu : Menu
                     panel = pumpkinPanelPrefab.GetComponent<PumpkinEventPanel>();
                 } else
                 {
-                    GameObject panelObject = Instantiate(pumpkinPanelPrefab) as GameObject;
+                    GameObject panelObject = Instantiate(pumpkinPanelPrefab);
                     panel = panelObject.GetComponent<PumpkinEventPanel>();
                     panel.transform.SetParent(panelHolder.transform);
                 }

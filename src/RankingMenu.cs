@@ -25,7 +25,7 @@ public class RankingMenu : Menu {
 				if (i == 0) {
 					rankingPanels.Add (rankingPanelPrefab.GetComponent<RankingPanel> ());
 				} else {
-					GameObject obj = (GameObject) Object.Instantiate (rankingPanelPrefab);
+					GameObject obj = Object.Instantiate (rankingPanelPrefab);
 					obj.transform.SetParent (scrollPanel.transform);
 					rankingPanels.Add (obj.GetComponent<RankingPanel> ());
 				}

@@ -33,7 +33,7 @@ public class UpgradeMenu : Menu {
 				}
 				else
 				{
-					GameObject upgradePanelObj = (GameObject) Object.Instantiate(this.upgradePanelPrefab);
+					GameObject upgradePanelObj = Object.Instantiate(this.upgradePanelPrefab);
 					upgradePanel = upgradePanelObj.GetComponent<UpgradePanel>();
 					upgradePanel.transform.SetParent(this.scrollPanel.transform);
 				}
