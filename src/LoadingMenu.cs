@@ -42,12 +42,12 @@ public class LoadingMenu : Menu
 	{
 		this.sceneToLoad = sceneToLoad;
 		// Select emoji image
-		int imageId = Random.Range(0, emojiImagePaths.Count);
-		emojiImage.sprite = GameState.Instance.loadSprite(emojiImagePaths[imageId]);
+		int index = Random.Range(0, emojiImagePaths.Count);
+		emojiImage.sprite = GameState.Instance.loadSprite(emojiImagePaths[index]);
 
 		// Select loading tip
-		imageId = Random.Range(0, loadingTips.Count);
-		tipLabel.text = Language.Get(loadingTips[imageId]).Replace("&#39;", "'");
+		index = Random.Range(0, loadingTips.Count);
+		tipLabel.text = Language.Get(loadingTips[index]).Replace("&#39;", "'");
 		loadingLabel.text = Language.Get("LOADING") + "...";
 
 		base.ShowMenu();

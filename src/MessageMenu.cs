@@ -52,13 +52,13 @@ public class MessageMenu : Menu
             messagePanels.Clear();
         }
 
-        int temp = 0;
+        int index = 0;
 
         foreach (var message in GameState.Instance.me.messageDatas)
         {
             MessagePanel panel;
 
-            if (temp == 0)
+            if (index == 0)
             {
                 panel = messagePanelPrefab.GetComponent<MessagePanel>();
             } else
@@ -71,7 +71,7 @@ public class MessageMenu : Menu
             messagePanels.Add(message.Key, panel);
             panel.Init(message.Key, message.Value);
 
-            temp++;
+            index++;
         }
 
 		if (GameState.Instance.me.messageDatas.Count > 0)
