@@ -17,9 +17,7 @@ public class LanguageMenu : Menu
 
 	public void OnLanguageSelected(LanguageButton languageButton)
 	{
-		LocaleConfigId localeConfigId = languageButton.localeConfigId;
-
-		GameState.Instance.me.SetLocale(localeConfigId);
+		GameState.Instance.me.SetLocale(languageButton.localeConfigId);
 		GameState.Instance.UpdateLocale();
 		MenuManager.Instance.settingsMenu.Init();
 		CloseMenu();

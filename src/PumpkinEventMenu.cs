@@ -78,9 +78,7 @@ public class PumpkinEventMenu : Menu
                     panel.transform.SetParent(panelHolder.transform);
                 }
 
-                PumpkinItemConfig pumpkinItemConfig = pumpkinEventItems[pumpkinEventItemIds[i]];
-
-                panel.Init(pumpkinItemConfig);
+                panel.Init(pumpkinEventItems[pumpkinEventItemIds[i]]);
                 pumpkinEventPanels.Add(pumpkinEventItemIds[i], panel);
             }
         } else

@@ -29,9 +29,7 @@ public class SaveDataMenu : Menu {
 		string serverLastSave = "-";
 
 		if (data [SaveManager.KEY_PLAYER_LAST_SAVE_TIMESTAMP] != null) {
-			int timestampSeconds = data [SaveManager.KEY_PLAYER_LAST_SAVE_TIMESTAMP].AsInt;
-
-			serverLastSave = GameUtil.ConvertTimestampToString (timestampSeconds);
+			serverLastSave = GameUtil.ConvertTimestampToString (data [SaveManager.KEY_PLAYER_LAST_SAVE_TIMESTAMP].AsInt);
 		}
 
 		serverSaveTimeLabel.text = serverLastSave;

@@ -74,8 +74,7 @@ public class UnlockDayMenu : Menu {
 	}
 
 	public void OnPlayClick() {
-		int day = DayCollection.roadblockUnlockDays [friendRoadBlockId];
-		MenuManager.Instance.dayMenu.ShowMenu (day);
+		MenuManager.Instance.dayMenu.ShowMenu (DayCollection.roadblockUnlockDays [friendRoadBlockId]);
 	}
 
 	public void OnCloseClick() {
