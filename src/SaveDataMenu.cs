@@ -23,7 +23,7 @@ public class SaveDataMenu : Menu {
 			serverUnlockDay = data [SaveManager.KEY_UNLOCKED].AsInt;
 		}
 
-		serverUnlockDay = Mathf.Clamp (serverUnlockDay + 1, 1, 300);
+		serverUnlockDay = Mathf.Clamp (serverUnlockDay + 1, 1, GameState.DAY_COUNT);
 		serverStageAmtLabel.text = string.Format (Language.Get ("STAGE_NUMBER"), serverUnlockDay);
 
 		string serverLastSave = "-";
@@ -34,7 +34,7 @@ public class SaveDataMenu : Menu {
 
 		serverSaveTimeLabel.text = serverLastSave;
 
-		int deviceUnlockDay = Mathf.Clamp (GameState.Instance.me.unlockedDay + 1, 1, 300);
+		int deviceUnlockDay = Mathf.Clamp (GameState.Instance.me.unlockedDay + 1, 1, GameState.DAY_COUNT);
 		deviceStageAmtLabel.text = string.Format (Language.Get ("STAGE_NUMBER"), deviceUnlockDay);
 
 		string deviceLastSave = "-";
