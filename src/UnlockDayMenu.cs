@@ -66,7 +66,7 @@ public class UnlockDayMenu : Menu {
 	}
 
 	public void OnUnlockClick() {
-		if (GameState.Instance.me.diamond < 50) {
+		if (GameState.Instance.me.diamond < GameState.UNLOCK_DAY_DIAMOND_COST) {
 			MenuManager.Instance.purchaseDiamondMenu.ShowMenu ();
 		} else {
 			MenuManager.Instance.confirmMenu.ShowMenu (ConfirmMenuType.ConfirmUnlockDay, friendRoadBlockId, true);
