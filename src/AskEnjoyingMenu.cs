@@ -21,7 +21,7 @@ public class AskEnjoyingMenu : Menu {
 		HideMenu();
 
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 		
 		yield return new WaitForSeconds(1.0f);
 		Application.OpenURL("market://details?id=com.syderex.konbini");
@@ -39,7 +39,7 @@ public class AskEnjoyingMenu : Menu {
 		base.CloseMenu();
 
 		GameState.Instance.me.SetIsAskRating(1);
-		GameState.Instance.SaveDataToServer(0, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 	}
 
 	public void UpdateLocale(){

@@ -22,7 +22,7 @@ public class AskFeedbackMenu : Menu {
 		CloseMenu();
 
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 
 		yield return new WaitForSeconds(1.0f);
 		SendEmail("support@syderex.com", Language.Get("FEEDBACK_EMAIL_SUBJECT"), Language.Get("FEEDBACK_EMAIL_BODY"));
@@ -39,7 +39,7 @@ public class AskFeedbackMenu : Menu {
 		if(canClose) {
 			base.CloseMenu();
 			GameState.Instance.me.SetIsAskRating(1);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 	}
 	

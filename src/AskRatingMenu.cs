@@ -17,7 +17,7 @@ public class AskRatingMenu : Menu {
 		CloseMenu();
 
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 
 		Application.OpenURL("market://details?id=com.syderex.konbini");
 
@@ -34,14 +34,14 @@ public class AskRatingMenu : Menu {
 			base.CloseMenu();
 
 			GameState.Instance.me.SetIsAskRating(1);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 	}
 
 	public void OnNoThanksClick(){
 		GameState.Instance.me.SetIsAskRating(1);
 		base.CloseMenu();
-		GameState.Instance.SaveDataToServer(0, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 	}
 
 	public void UpdateLocale(){

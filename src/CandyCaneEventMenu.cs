@@ -57,7 +57,7 @@ public class CandyCaneEventMenu : Menu {
 		}
 
 		GameState.Instance.me.SetLastShownCandyCaneTime(GameUtil.CurrentTimestamp());
-		GameState.Instance.SaveDataToServer(0, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 
 		base.ShowMenu();
 	}

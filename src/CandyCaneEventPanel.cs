@@ -40,7 +40,7 @@ public class CandyCaneEventPanel : MonoBehaviour {
 		GameState.Instance.me.HireGacha(candyCaneItemConfig.gachaConfigId);
 		GameState.Instance.me.SetCandyCane2016Redeem(candyCaneItemConfig.id);
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 
 		MenuManager.Instance.gachaResultMenu.ShowMenu(candyCaneItemConfig.gachaConfigId, false, null, ConfirmMenuType.Event);
 

@@ -169,7 +169,7 @@ public class ConfirmMenu : Menu {
 			GameState.Instance.me.SetRoadBlockData(itemId, "pass");
 		}
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 
 		GameState.Instance.daysScene.OnConfirmUnlockDay(itemId);
 	}
@@ -179,7 +179,7 @@ public class ConfirmMenu : Menu {
 		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond - zenyConfig.diamondCost);
 		GameState.Instance.me.SetZeny(GameState.Instance.me.zeny + zenyConfig.zenyValue);
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 	}
 
 	private void ConfirmPurchasePowerup () {
@@ -195,7 +195,7 @@ public class ConfirmMenu : Menu {
 			GameState.Instance.me.SetEnergy(GameState.Instance.me.energy + 5);
 		}
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 	}
 
 	private void ConfirmSellGacha () {
@@ -205,7 +205,7 @@ public class ConfirmMenu : Menu {
 		int sellPrice = extraGachaCount * GameState.SELL_GACHA_ZENY_PER_STAR_AMOUNT * gachaConfig.rarity;
 		GameState.Instance.me.SetZeny(GameState.Instance.me.zeny + sellPrice);
 		GameState.Instance.me.SellExtraGachas(gachaConfigId);
-		GameState.Instance.SaveDataToServer(0, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 
 		MenuManager.Instance.gachaMenu.SelectGacha(gachaConfigId);
 	}
@@ -222,7 +222,7 @@ public class ConfirmMenu : Menu {
 			MenuManager.Instance.upgradeMenu.Init();
 			UpdateLocale();
 
-			GameState.Instance.SaveDataToServer(1, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 			if (GameState.Instance.OnLoadServerDataFunc != null) {
 				GameState.Instance.OnLoadServerDataFunc();
 			}
@@ -233,6 +233,6 @@ public class ConfirmMenu : Menu {
 
 	private void ConfirmOverwriteServerData () {
 		GameState.Instance.tempServerData = null;
-		GameState.Instance.SaveDataToServer(1, false);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, false);
 	}
 }

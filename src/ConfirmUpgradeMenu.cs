@@ -87,7 +87,7 @@ public class ConfirmUpgradeMenu : Menu {
 			}
 
 			CloseMenu();
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		} else {
 			MenuManager.Instance.purchaseZenyMenu.ShowMenu();
 		}
@@ -107,7 +107,7 @@ public class ConfirmUpgradeMenu : Menu {
 				OnConfirmUnlockTileFunc(currentTileConfigId);
 			}
 			CloseMenu();
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		} else {
 			MenuManager.Instance.purchaseZenyMenu.ShowMenu();
 		}

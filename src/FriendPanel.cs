@@ -54,7 +54,7 @@ public class FriendPanel : MonoBehaviour {
 			{
 				GameState.Instance.me.OnInvitedFriend(this.fbFriend.name);
 				GameState.Instance.askedToOverwriteData = false;
-				GameState.Instance.SaveDataToServer(1, true);
+				GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 				MenuManager.Instance.friendsMenu.OnInvitedFriend(this.fbFriend.id);
 			}
 		}

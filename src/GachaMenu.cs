@@ -206,7 +206,7 @@ public class GachaMenu : Menu {
 	{
 		GachaConfigId lastSelectedGacha = GameState.Instance.me.GetCurrentGacha();
 		GameState.Instance.me.EquipGacha(currentSelectedGacha);
-		GameState.Instance.SaveDataToServer(0, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		SelectGacha(currentSelectedGacha);
 		gachaPanels[lastSelectedGacha].UpdatePanel();
 

@@ -172,7 +172,7 @@ public class GachaResultMenu : Menu
 								GooglePlayManager.instance.UnlockAchievementById(config.achievementKey);
 							}
 						}
-						GameState.Instance.SaveDataToServer(0, true);
+						GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 					}
 				}
 			}
@@ -191,7 +191,7 @@ public class GachaResultMenu : Menu
 						&& GameState.Instance.me.GetGachaUnlockedCount() >= config.requireValue && !GameState.Instance.me.HasAchievement(configId))
 					{
 						GameState.Instance.me.SetAchievement(configId, false);
-						GameState.Instance.SaveDataToServer(0, true);
+						GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 						isUnlockedNewAchievement = true;
 					}
 				}

@@ -168,7 +168,7 @@ public class GameOverMenu : Menu
 			HideMenu();
 
 			GameState.Instance.match3Scene.OnGameOverContinue();
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 
 			if (!GameState.Instance.me.hasRemovedAds && GameState.Instance.me.unlockedDay >= 5)
 			{

@@ -50,7 +50,7 @@ public class MessagePanel : MonoBehaviour
 				if(!found)
 				{
 					GameState.Instance.me.SetRoadBlockData(messageData.data, messageData.friendId); 
-					GameState.Instance.SaveDataToServer(0);
+					GameState.Instance.SaveDataToServer(SaveDataType.USER);
 					GameState.Instance.daysScene.AcceptRoadBlockHelp(messageData.data);
 				}
 			}
@@ -60,20 +60,20 @@ public class MessagePanel : MonoBehaviour
 	public void AcceptEnergy()
 	{
 		GameState.Instance.me.SetEnergy(GameState.Instance.me.energy+1);
-		GameState.Instance.SaveDataToServer(0);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER);
 	}
 
 	public void AcceptDiamonds()
 	{
 		GameState.Instance.me.SetDiamond(GameState.Instance.me.diamond+messageData.data);
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE);
 	}
 
 	public void AcceptCoins()
 	{
 		GameState.Instance.me.SetZeny(GameState.Instance.me.zeny+messageData.data);
-		GameState.Instance.SaveDataToServer(0);
+		GameState.Instance.SaveDataToServer(SaveDataType.USER);
 	}
 
     private void SendAgreeToHelpMessage()

@@ -106,7 +106,7 @@ public class PumpkinEventMenu : Menu
         }
 
         GameState.Instance.me.SetLastShownPumpkinTime(GameUtil.CurrentTimestamp());
-        GameState.Instance.SaveDataToServer(0);
+        GameState.Instance.SaveDataToServer(SaveDataType.USER);
 
         base.ShowMenu();
     }

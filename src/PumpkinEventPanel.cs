@@ -39,7 +39,7 @@ public class PumpkinEventPanel : MonoBehaviour {
 		GameState.Instance.me.HireGacha(pumpkinItemConfig.gachaConfigId);
 		GameState.Instance.me.SetPumpkin2016Redeem(pumpkinItemConfig.id);
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer(1, true);
+		GameState.Instance.SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 
 		MenuManager.Instance.gachaResultMenu.ShowMenu(pumpkinItemConfig.gachaConfigId, false, null, ConfirmMenuType.Event);
 

@@ -7,7 +7,7 @@ public class RemoveAdsMenu : Menu {
 
 	public override void ShowMenu() {
 		GameState.Instance.me.SetHasShownRemoveAdsMenu (true);
-		GameState.Instance.SaveDataToServer (0, true);
+		GameState.Instance.SaveDataToServer (SaveDataType.USER, true);
 
 		base.ShowMenu ();
 	}
@@ -16,7 +16,7 @@ public class RemoveAdsMenu : Menu {
 		if (GameState.Instance.me.diamond >= 500) {
 			GameState.Instance.me.SetDiamond (GameState.Instance.me.diamond - 500);
 			GameState.Instance.me.SetHasRemovedAds (true);
-			GameState.Instance.SaveDataToServer (1, true);
+			GameState.Instance.SaveDataToServer (SaveDataType.IRREPLACEABLE, true);
 
 			MenuManager.Instance.purchaseDiamondMenu.UpdateRemoveAdsButton ();
 			MenuManager.Instance.thanksMenu.ShowMenu (ThanksEnum.RemoveAds, -1);

@@ -69,7 +69,7 @@ public class SettingsMenu : Menu {
 		}
 
 		if (changedData) {
-			GameState.Instance.SaveDataToServer (0, true);
+			GameState.Instance.SaveDataToServer (SaveDataType.USER, true);
 		}
 
 		base.CloseMenu ();
@@ -106,7 +106,7 @@ public class SettingsMenu : Menu {
 
 		if (GameState.Instance.me.localeConfigId != localeConfigId) {
 			GameState.Instance.me.SetLocale (localeConfigId);
-			GameState.Instance.SaveDataToServer (0, true);
+			GameState.Instance.SaveDataToServer (SaveDataType.USER, true);
 			UpdateLocaleButtons ();
 
 			GameState.Instance.UpdateLocale ();

@@ -53,7 +53,7 @@ public class VideoRewardMenu : Menu {
 				break;
 			case VideoRewardType.OneEnergyPowerup:
 				GameState.Instance.me.SetEnergy (GameState.Instance.me.energy + 1);
-				GameState.Instance.SaveDataToServer (0, true);
+				GameState.Instance.SaveDataToServer (SaveDataType.USER, true);
 				break;
 		}
 	}
