@@ -1321,7 +1321,7 @@ public partial class GameState : MonoBehaviour
 					me.SetAchievement(acId, true);
 					
 					// silently save to server
-					Instance.SaveDataToServer(0, true);
+					Instance.SaveDataToServer(SaveDataType.USER, true);
 					break;
 				}
 			}
@@ -1546,7 +1546,7 @@ public partial class GameState : MonoBehaviour
 					targetEnergy = me.energyCapacity;
 				}
 				me.SetEnergy(targetEnergy);
-				SaveDataToServer(0, true);
+				SaveDataToServer(SaveDataType.USER, true);
 			}
 			if (UpdateEnergyTickDisplayFunc != null)
 			{
@@ -1660,12 +1660,12 @@ public partial class GameState : MonoBehaviour
 
 		if (!me.HasAchievement(AchievementConfigId.SignUpForKonbini)) {
 			me.SetAchievement(AchievementConfigId.SignUpForKonbini, false);
-			SaveDataToServer(0, true);
+			SaveDataToServer(SaveDataType.USER, true);
 		}
 
 		if (!me.HasAchievement(AchievementConfigId.OpenForBusiness)) {
 			me.SetAchievement(AchievementConfigId.OpenForBusiness, false);
-			SaveDataToServer(0, true);
+			SaveDataToServer(SaveDataType.USER, true);
 		}
 
 		if (!me.HasAchievement(AchievementConfigId.GoogleOpenForBusiness)) {
@@ -1675,7 +1675,7 @@ public partial class GameState : MonoBehaviour
 				
 				GooglePlayManager.instance.UnlockAchievementById(conf.achievementKey);
 			}
-			SaveDataToServer(0, true);
+			SaveDataToServer(SaveDataType.USER, true);
 		}
 		
 		DoLoginToKonbini();
@@ -1698,7 +1698,7 @@ public partial class GameState : MonoBehaviour
 					me.SetDiamond(Instance.me.diamond + conf.diamondAmount);
 				}
 
-				SaveDataToServer(0, true);
+				SaveDataToServer(SaveDataType.USER, true);
 				break;
 			}
 		}
@@ -1709,7 +1709,7 @@ public partial class GameState : MonoBehaviour
 		case "diamonds":	// add diamonds
 			me.SetDiamond(me.diamond + receiveAmt);
 			askedToOverwriteData = false;
-			SaveDataToServer(1, true);
+			SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 			break;
 		}
 	}
@@ -1719,7 +1719,7 @@ public partial class GameState : MonoBehaviour
 		case "diamonds":	// add diamonds
 			me.SetDiamond(me.diamond + receiveAmt);
 			askedToOverwriteData = false;
-			SaveDataToServer(1, true);
+			SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 			break;
 		}
 	}
@@ -1770,7 +1770,7 @@ public partial class GameState : MonoBehaviour
 				MenuManager.Instance.rankingPrizeMenu.Init(me.rankingRewardDatas);
 
 				UpdateLocale();
-				SaveDataToServer(1, true);
+				SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 
 				if (OnLoadServerDataFunc != null) {
 					OnLoadServerDataFunc();
@@ -1787,12 +1787,12 @@ public partial class GameState : MonoBehaviour
 					}
 				} else {
 					Debug.Log ("auto save to server");
-					SaveDataToServer(1, true);
+					SaveDataToServer(SaveDataType.IRREPLACEABLE, true);
 				}
 			}
 		} else {
 			// create data on server
-			SaveDataToServer(0, true);
+			SaveDataToServer(SaveDataType.USER, true);
 		}
 
 		if (OnKonbiniLoginSuccessCBFunc != null) {

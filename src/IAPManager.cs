@@ -106,7 +106,7 @@ public class IAPManager : MonoBehaviour {
 
 			if (!GameState.Instance.me.hasMadePurchase) {
 				GameState.Instance.me.SetHasMadePurchase(true);
-				GameState.Instance.SaveDataToServer(0, true);
+				GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 			}
 		}
 	}
