@@ -37,7 +37,7 @@ public class TutorialCollection : MonoBehaviour {
 		string arrowCanvasRoot2 = "Materials/Tutorial/candy_3";
 		// One zero-length array shared by every step that passes it. Steps 14 through 24 pass null
 		// in that slot instead.
-		TilePoint[] defaultExcludeTiles = new TilePoint[]{};
+		TilePoint[] noClickableTiles = new TilePoint[]{};
 		int tutorialPhaseId;
 		// These two constants fill the first constructor argument: modal steps pass true and frame
 		// steps pass false.
@@ -63,7 +63,7 @@ public class TutorialCollection : MonoBehaviour {
 			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, key0, null, 
-			defaultTile, defaultExcludeTiles, null, 
+			defaultTile, noClickableTiles, null, 
 			new TileConfigId[] {TileConfigId.Coffee, TileConfigId.Onigiri, TileConfigId.Juice})
 		);
 
@@ -71,10 +71,10 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 1;
 		string key1 = "TUTORIAL_DESC_2";
 		string tip1 = "TUTORIAL_TIP_2";
-		// Phases 1, 3, 5, 9 and 11 each combine a tile arrow, two excluded points and a map of
-		// forced tiles. Here the arrow target (2,1) is excluded and also forced to Coffee, between
+		// Phases 1, 3, 5, 9 and 11 each combine a tile arrow, two clickable points and a map of
+		// forced tiles. Here the arrow target (2,1) is clickable and also forced to Coffee, between
 		// Coffee at (2,0) and Sandwich at (2,2).
-		TilePoint[] exclude1 = new TilePoint[2] {
+		TilePoint[] clickableTiles1 = new TilePoint[2] {
 			new TilePoint(1,1), new TilePoint(2,1),
 		};
 		Dictionary<TilePoint, TileConfigId> setTile1 = new Dictionary<TilePoint, TileConfigId>(); 
@@ -88,7 +88,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key1, tip1,
-			null, exclude1, setTile1)
+			null, clickableTiles1, setTile1)
 		);
 
 
@@ -101,7 +101,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot2, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key2, tip2,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 
 
@@ -109,8 +109,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 3;
 		string key3 = "TUTORIAL_DESC_4";
 		string tip3 = "TUTORIAL_TIP_4";
-		// Here the arrow target (2,2) is excluded, but no forced tile sits on it.
-		TilePoint[] exclude3 = new TilePoint[2] {
+		// Here the arrow target (2,2) is clickable, but no forced tile sits on it.
+		TilePoint[] clickableTiles3 = new TilePoint[2] {
 			new TilePoint(2,1), new TilePoint(2,2),
 		};
 		Dictionary<TilePoint, TileConfigId> setTile3 = new Dictionary<TilePoint, TileConfigId>(); 
@@ -124,7 +124,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 2), 1, 
 			key3, tip3,
-			null, exclude3, setTile3)
+			null, clickableTiles3, setTile3)
 		);
 
 
@@ -138,18 +138,18 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key4, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 
 
 		// tutorial 5: Match 3 Tutorial
 		tutorialPhaseId = 5;
 		string key5 = "TUTORIAL_DESC_6";
-		TilePoint[] exclude4 = new TilePoint[2] {
+		TilePoint[] clickableTiles5 = new TilePoint[2] {
 			new TilePoint(2,0), new TilePoint(2,1),
 		};
 		// Collection-initializer form of the same kind of map: six tiles cover first coordinates 0
-		// to 5 at second coordinate 0. (2,0) is both excluded and forced to Onigiri.
+		// to 5 at second coordinate 0. (2,0) is both clickable and forced to Onigiri.
 		Dictionary<TilePoint, TileConfigId> setTile4 = new Dictionary<TilePoint, TileConfigId>{
 			{new TilePoint(0, 0), TileConfigId.Coffee},
 			{new TilePoint(1, 0), TileConfigId.CupRamen},
@@ -163,7 +163,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key5, null,
-			null, exclude4, setTile4)
+			null, clickableTiles5, setTile4)
 		);
 
 
@@ -175,7 +175,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key6, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 
 
@@ -203,7 +203,7 @@ public class TutorialCollection : MonoBehaviour {
 			isModalCanvas, "Materials/Tutorial/tutorial_goal", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Top, "GameGoal", 1, key7, null,
-			tile7, defaultExcludeTiles, null)
+			tile7, noClickableTiles, null)
 		);
 
 
@@ -211,8 +211,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 9;
 		string key8 = "TUTORIAL_DESC_9";
 		// Coffee is forced at (0,0) and (1,0) and Juice at (3,0) and (4,0), leaving (2,0) unset.
-		// The arrow and one excluded point are at (2,2).
-		TilePoint[] exclude8= new TilePoint[2] {
+		// The arrow and one clickable point are at (2,2).
+		TilePoint[] clickableTiles9= new TilePoint[2] {
 			new TilePoint(2,1), new TilePoint(2,2),
 		};
 		Dictionary<TilePoint, TileConfigId> setTile8 = new Dictionary<TilePoint, TileConfigId>(); 
@@ -225,7 +225,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 2), 1, 
 			key8, null,
-			null, exclude8, setTile8)
+			null, clickableTiles9, setTile8)
 		);
 
 
@@ -237,7 +237,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key9, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 
 
@@ -245,11 +245,11 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 11;
 		string key10 = "TUTORIAL_DESC_11";
 		string tip10 = "TUTORIAL_TIP_11";
-		TilePoint[] exclude10 = new TilePoint[2] {
+		TilePoint[] clickableTiles11 = new TilePoint[2] {
 			new TilePoint(2,1), new TilePoint(2,2),
 		};
 		// Ten forced tiles fill the 3 by 3 block from (1,0) to (3,2), plus (4,0). The arrow points
-		// at (2,1), which is excluded and forced to Coffee.
+		// at (2,1), which is clickable and forced to Coffee.
 		Dictionary<TilePoint, TileConfigId> setTile10 = new Dictionary<TilePoint, TileConfigId>();
 		setTile10.Add(new TilePoint(1, 0), TileConfigId.Coffee);
 		setTile10.Add(new TilePoint(2, 0), TileConfigId.CupRamen);
@@ -266,7 +266,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key10, tip10,
-			null, exclude10, setTile10)
+			null, clickableTiles11, setTile10)
 		);
 
 		// tutorial 12: level up time
@@ -277,7 +277,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key11, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 
 		// tutorial 13: Game Tips
@@ -289,7 +289,7 @@ public class TutorialCollection : MonoBehaviour {
 		string key12 = "TUTORIAL_DESC_13";
 		// Phases 14, 15 and 16 share the text key TUTORIAL_DESC_13. They differ in picture, arrow
 		// direction, target name and the integer after the target (2 here, 1 in the next two). All
-		// three pass null for board, exclusions and forced tiles.
+		// three pass null for board, clickable tiles and forced tiles.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, textColor,
 			canvasRoot, 
@@ -415,7 +415,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key22, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_2;
 		string key23 = "HALLOWEEN_TUTORIAL_2";
@@ -424,7 +424,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key23, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_3;
 		string key24 = "HALLOWEEN_TUTORIAL_3";
@@ -433,7 +433,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key24, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_4;
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig () );
@@ -446,7 +446,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key25, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_2;
 		string key26 = "XMAS_TUTORIAL_2";
@@ -455,7 +455,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key26, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_3;
 		string key27 = "XMAS_TUTORIAL_3";
@@ -464,7 +464,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key27, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_4;
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig () );
@@ -477,7 +477,7 @@ public class TutorialCollection : MonoBehaviour {
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key28, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_2;
 		string key29 = "EASTER_TUTORIAL_2";
@@ -486,7 +486,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key29, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_3;
 		string key30 = "EASTER_TUTORIAL_3";
@@ -495,7 +495,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key30, null,
-			null, defaultExcludeTiles, null)
+			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_4;
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig () );
