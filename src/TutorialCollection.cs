@@ -150,7 +150,7 @@ public class TutorialCollection : MonoBehaviour {
 		};
 		// Collection-initializer form of the same kind of map: six tiles cover first coordinates 0
 		// to 5 at second coordinate 0. (2,0) is both clickable and forced to Onigiri.
-		Dictionary<TilePoint, TileConfigId> setTile4 = new Dictionary<TilePoint, TileConfigId>{
+		Dictionary<TilePoint, TileConfigId> setTile5 = new Dictionary<TilePoint, TileConfigId>{
 			{new TilePoint(0, 0), TileConfigId.Coffee},
 			{new TilePoint(1, 0), TileConfigId.CupRamen},
 			{new TilePoint(2, 0), TileConfigId.Onigiri},
@@ -163,7 +163,7 @@ public class TutorialCollection : MonoBehaviour {
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key5, null,
-			null, clickableTiles5, setTile4)
+			null, clickableTiles5, setTile5)
 		);
 
 
@@ -188,11 +188,10 @@ public class TutorialCollection : MonoBehaviour {
 
 		// tutorial 8: Game Goal
 		tutorialPhaseId = 8;
-		// From here the variable names run one behind the phase id (key7 serves phase 8). Only the
-		// string matters: up to phase 12, TUTORIAL_DESC_n equals the phase id rather than the id
+		// Up to phase 12, TUTORIAL_DESC_n equals the phase id rather than the id
 		// plus one, because phase 7 has no text key.
-		string key7 = "TUTORIAL_DESC_8";
-		int[,] tile7 = new int[,]{
+		string key8 = "TUTORIAL_DESC_8";
+		int[,] tile8 = new int[,]{
 			{2,4,3,2,3,1}, {1,1,5,1,1,2}, {2,3,1,3,4,3}, 
 			{3,5,4,2,5,2}, {4,5,5,4,3,5}, {1,3,2,5,4,1}
 		};
@@ -202,81 +201,81 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_goal", 1, textColor,
 			canvasRoot, 
-			ArrowPointType.PointTransform, ArrowPointDirection.Top, "GameGoal", 1, key7, null,
-			tile7, noClickableTiles, null)
+			ArrowPointType.PointTransform, ArrowPointDirection.Top, "GameGoal", 1, key8, null,
+			tile8, noClickableTiles, null)
 		);
 
 
 		// tutorial 9: Match 4 Skill Tutorial
 		tutorialPhaseId = 9;
-		string key8 = "TUTORIAL_DESC_9";
+		string key9 = "TUTORIAL_DESC_9";
 		// Coffee is forced at (0,0) and (1,0) and Juice at (3,0) and (4,0), leaving (2,0) unset.
 		// The arrow and one clickable point are at (2,2).
 		TilePoint[] clickableTiles9= new TilePoint[2] {
 			new TilePoint(2,1), new TilePoint(2,2),
 		};
-		Dictionary<TilePoint, TileConfigId> setTile8 = new Dictionary<TilePoint, TileConfigId>(); 
-		setTile8.Add(new TilePoint(0, 0), TileConfigId.Coffee);
-		setTile8.Add(new TilePoint(1, 0), TileConfigId.Coffee);
-		setTile8.Add(new TilePoint(3, 0), TileConfigId.Juice);
-		setTile8.Add(new TilePoint(4, 0), TileConfigId.Juice);
+		Dictionary<TilePoint, TileConfigId> setTile9 = new Dictionary<TilePoint, TileConfigId>(); 
+		setTile9.Add(new TilePoint(0, 0), TileConfigId.Coffee);
+		setTile9.Add(new TilePoint(1, 0), TileConfigId.Coffee);
+		setTile9.Add(new TilePoint(3, 0), TileConfigId.Juice);
+		setTile9.Add(new TilePoint(4, 0), TileConfigId.Juice);
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_match5", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 2), 1, 
-			key8, null,
-			null, clickableTiles9, setTile8)
+			key9, null,
+			null, clickableTiles9, setTile9)
 		);
 
 
 		// tutorial 10: Game Tips
 		tutorialPhaseId = 10;
-		string key9 = "TUTORIAL_DESC_10";
+		string key10 = "TUTORIAL_DESC_10";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match5_2", 1, textColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key9, null,
+			key10, null,
 			null, noClickableTiles, null)
 		);
 
 
 		// tutorial 11: Trigger LevelUp Tutorial
 		tutorialPhaseId = 11;
-		string key10 = "TUTORIAL_DESC_11";
-		string tip10 = "TUTORIAL_TIP_11";
+		string key11 = "TUTORIAL_DESC_11";
+		string tip11 = "TUTORIAL_TIP_11";
 		TilePoint[] clickableTiles11 = new TilePoint[2] {
 			new TilePoint(2,1), new TilePoint(2,2),
 		};
 		// Ten forced tiles fill the 3 by 3 block from (1,0) to (3,2), plus (4,0). The arrow points
 		// at (2,1), which is clickable and forced to Coffee.
-		Dictionary<TilePoint, TileConfigId> setTile10 = new Dictionary<TilePoint, TileConfigId>();
-		setTile10.Add(new TilePoint(1, 0), TileConfigId.Coffee);
-		setTile10.Add(new TilePoint(2, 0), TileConfigId.CupRamen);
-		setTile10.Add(new TilePoint(3, 0), TileConfigId.Onigiri);
-		setTile10.Add(new TilePoint(4, 0), TileConfigId.Juice);
-		setTile10.Add(new TilePoint(1, 1), TileConfigId.CupRamen);
-		setTile10.Add(new TilePoint(2, 1), TileConfigId.Coffee);
-		setTile10.Add(new TilePoint(3, 1), TileConfigId.Onigiri);
-		setTile10.Add(new TilePoint(1, 2), TileConfigId.CupRamen);
-		setTile10.Add(new TilePoint(2, 2), TileConfigId.Juice);
-		setTile10.Add(new TilePoint(3, 2), TileConfigId.Coffee);
+		Dictionary<TilePoint, TileConfigId> setTile11 = new Dictionary<TilePoint, TileConfigId>();
+		setTile11.Add(new TilePoint(1, 0), TileConfigId.Coffee);
+		setTile11.Add(new TilePoint(2, 0), TileConfigId.CupRamen);
+		setTile11.Add(new TilePoint(3, 0), TileConfigId.Onigiri);
+		setTile11.Add(new TilePoint(4, 0), TileConfigId.Juice);
+		setTile11.Add(new TilePoint(1, 1), TileConfigId.CupRamen);
+		setTile11.Add(new TilePoint(2, 1), TileConfigId.Coffee);
+		setTile11.Add(new TilePoint(3, 1), TileConfigId.Onigiri);
+		setTile11.Add(new TilePoint(1, 2), TileConfigId.CupRamen);
+		setTile11.Add(new TilePoint(2, 2), TileConfigId.Juice);
+		setTile11.Add(new TilePoint(3, 2), TileConfigId.Coffee);
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_trigger_5", 1f, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key10, tip10,
-			null, clickableTiles11, setTile10)
+			key11, tip11,
+			null, clickableTiles11, setTile11)
 		);
 
 		// tutorial 12: level up time
 		tutorialPhaseId = 12;
-		string key11 = "TUTORIAL_DESC_12";
+		string key12 = "TUTORIAL_DESC_12";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
-			key11, null,
+			key12, null,
 			null, noClickableTiles, null)
 		);
 
@@ -286,7 +285,7 @@ public class TutorialCollection : MonoBehaviour {
 
 		// tutorial 14: Upgrade Tutorial(up arrow)
 		tutorialPhaseId = 14;
-		string key12 = "TUTORIAL_DESC_13";
+		string key14 = "TUTORIAL_DESC_13";
 		// Phases 14, 15 and 16 share the text key TUTORIAL_DESC_13. They differ in picture, arrow
 		// direction, target name and the integer after the target (2 here, 1 in the next two). All
 		// three pass null for board, clickable tiles and forced tiles.
@@ -294,40 +293,40 @@ public class TutorialCollection : MonoBehaviour {
 			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "UpgradeButtonNav", 2, 
-			key12, null,
+			key14, null,
 			null, null, null)
 		);
 
 		// tutorial 15: Upgrade Tutorial(down arrow)
 		tutorialPhaseId = 15;
-		string key13 = "TUTORIAL_DESC_13";
+		string key15 = "TUTORIAL_DESC_13";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade_coffee", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Top, "UpgradeButton1", 1, 
-			key13, null,
+			key15, null,
 			null, null, null)
 		);
 
 		// tutorial 16: Confirm Upgrade Tutorial(down arrow)
 		tutorialPhaseId = 16;
-		string key14 = "TUTORIAL_DESC_13";
+		string key16 = "TUTORIAL_DESC_13";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_confirm_upgrade", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Top, "ConfirmUpgradeButton", 1, 
-			key14, null,
+			key16, null,
 			null, null, null)
 		);
 
 		// tutorial 17: Game Tips
 		tutorialPhaseId = 17;
-		string key15 = "TUTORIAL_DESC_14";
+		string key17 = "TUTORIAL_DESC_14";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
-			key15, null,
+			key17, null,
 			null, null, null)
 		);
 
@@ -337,50 +336,50 @@ public class TutorialCollection : MonoBehaviour {
 
 		// tutorial 19: Outfit Tutorial(up arrow)
 		tutorialPhaseId = 19;
-		string key16 = "TUTORIAL_DESC_15";
+		string key19 = "TUTORIAL_DESC_15";
 		// Phases 19, 20 and 21 likewise share TUTORIAL_DESC_15. Phase 20 is the only step that
 		// passes 3 in the integer slot.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_outfit", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "OutfitButtonNav", 2, 
-			key16, null,
+			key19, null,
 			null, null, null)
 		);
 
 		// tutorial 20: Outfit Tutorial(up arrow)
 		tutorialPhaseId = 20;
-		string key17 = "TUTORIAL_DESC_15";
+		string key20 = "TUTORIAL_DESC_15";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_outfit_2", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "RegularHireButton", 3, 
-			key17, null,
+			key20, null,
 			null, null, null)
 		);
 
 
 		// tutorial 21: Outfit Tutorial
 		tutorialPhaseId = 21;
-		string key18 = "TUTORIAL_DESC_15";
+		string key21 = "TUTORIAL_DESC_15";
 		// A NoShow step with direction Top. All other NoShow steps pass Left.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_outfit_3", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Top, null, 1, 
-			key18, null,
+			key21, null,
 			null, null, null)
 		);
 
 
 		// tutorial 22: Game Tips
 		tutorialPhaseId = 22;
-		string key19 = "TUTORIAL_DESC_16";
+		string key22 = "TUTORIAL_DESC_16";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_outfit_4", 1, textColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
-			key19, null,
+			key22, null,
 			null, null, null)
 		);
 
@@ -391,14 +390,14 @@ public class TutorialCollection : MonoBehaviour {
 
 		// tutorial 24: Upgrade Tutorial (Up arrow)
 		tutorialPhaseId = 24;
-		string key21 = "TUTORIAL_DESC_17";
+		string key24 = "TUTORIAL_DESC_17";
 		// Same picture, arrow and target as phase 14, but with its own text key. No entries are
 		// added for ids 25 through 27.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "UpgradeButtonNav", 2, 
-			key21, null,
+			key24, null,
 			null, null, null)
 		);
 
@@ -409,30 +408,30 @@ public class TutorialCollection : MonoBehaviour {
 
 		// Pumpkin Event Tutorial
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_1;
-		string key22 = "HALLOWEEN_TUTORIAL_1";
+		string pumpkinKey1 = "HALLOWEEN_TUTORIAL_1";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key22, null,
+			pumpkinKey1, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_2;
-		string key23 = "HALLOWEEN_TUTORIAL_2";
+		string pumpkinKey2 = "HALLOWEEN_TUTORIAL_2";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key23, null,
+			pumpkinKey2, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_3;
-		string key24 = "HALLOWEEN_TUTORIAL_3";
+		string pumpkinKey3 = "HALLOWEEN_TUTORIAL_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key24, null,
+			pumpkinKey3, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_4;
@@ -440,30 +439,30 @@ public class TutorialCollection : MonoBehaviour {
 
 		// Candy Cane Event Tutorial
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_1;
-		string key25 = "XMAS_TUTORIAL_1";
+		string candyCaneKey1 = "XMAS_TUTORIAL_1";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key25, null,
+			candyCaneKey1, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_2;
-		string key26 = "XMAS_TUTORIAL_2";
+		string candyCaneKey2 = "XMAS_TUTORIAL_2";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key26, null,
+			candyCaneKey2, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_3;
-		string key27 = "XMAS_TUTORIAL_3";
+		string candyCaneKey3 = "XMAS_TUTORIAL_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key27, null,
+			candyCaneKey3, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_4;
@@ -471,30 +470,30 @@ public class TutorialCollection : MonoBehaviour {
 
 		// Easter Event Tutorial
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_1;
-		string key28 = "EASTER_TUTORIAL_1";
+		string easterKey1 = "EASTER_TUTORIAL_1";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			canvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key28, null,
+			easterKey1, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_2;
-		string key29 = "EASTER_TUTORIAL_2";
+		string easterKey2 = "EASTER_TUTORIAL_2";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			arrowCanvasRoot, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key29, null,
+			easterKey2, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_3;
-		string key30 = "EASTER_TUTORIAL_3";
+		string easterKey3 = "EASTER_TUTORIAL_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
-			key30, null,
+			easterKey3, null,
 			null, noClickableTiles, null)
 		);
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_4;
