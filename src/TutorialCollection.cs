@@ -22,16 +22,16 @@ public class TutorialCollection : MonoBehaviour {
 	}
 
 	void Awake() {
-		// Fills the texture slot of steps that pair it with modalHeight and bgColor. Steps with a
+		// Fills the texture slot of steps that pair it with blockerOpacity and bgColor. Steps with a
 		// picture pair their path with 1 and textColor instead.
 		string blankTextureUrl = "BLANK_TEXTURE";
-		float modalHeight = 154f;
+		float blockerOpacity = 154f;
 		// Color takes channels from 0 to 1, and converting to Color32 clamps each channel, so 255
 		// stays 255 and the text colour comes out as opaque white.
 		Color32 textColor = new Color(255, 255, 255, 255);
-		// Reuses modalHeight as the alpha: 154 / 255 is about 0.60, which gives black at about 60%
+		// Reuses blockerOpacity as the alpha: 154 / 255 is about 0.60, which gives black at about 60%
 		// opacity and converts back to a Color32 alpha of 154.
-		Color32 bgColor = new Color(0, 0, 0, modalHeight / 255f);
+		Color32 bgColor = new Color(0, 0, 0, blockerOpacity / 255f);
 		string canvasRoot = "Materials/Tutorial/candy_1";
 		string arrowCanvasRoot = "Materials/Tutorial/candy_2";
 		string arrowCanvasRoot2 = "Materials/Tutorial/candy_3";
@@ -60,7 +60,7 @@ public class TutorialCollection : MonoBehaviour {
 		// The only entry with a trailing TileConfigId list (Coffee, Onigiri, Juice); all other
 		// entries leave it out.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
+			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, key0, null, 
 			defaultTile, noClickableTiles, null, 
@@ -97,7 +97,7 @@ public class TutorialCollection : MonoBehaviour {
 		string key2 = "TUTORIAL_DESC_3";
 		string tip2 = "TUTORIAL_TIP_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
+			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key2, tip2,
@@ -171,7 +171,7 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 6;
 		string key6 = "TUTORIAL_DESC_7";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
+			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key6, null,
@@ -272,7 +272,7 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 12;
 		string key12 = "TUTORIAL_DESC_12";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
+			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
 			canvasRoot, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key12, null,
@@ -323,7 +323,7 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 17;
 		string key17 = "TUTORIAL_DESC_14";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, blankTextureUrl, modalHeight, bgColor,
+			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
 			arrowCanvasRoot2, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key17, null,
