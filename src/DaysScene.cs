@@ -152,7 +152,7 @@ public class DaysScene : Scene {
 		AudioManager.Instance.FadeInBgm ("levelselect_bgm", musicVolume);
 
 		// friends
-		if (GameState.Instance.me.invitedFriends != null && GameState.Instance.me.invitedFriends.Count < 100) {
+		if (GameState.Instance.me.invitedFriends != null && GameState.Instance.me.invitedFriends.Count < GameState.INVITE_FRIEND_REWARD_LIMIT) {
 			friendDiamondSprite.gameObject.SetActive (true);
 		} else {
 			friendDiamondSprite.gameObject.SetActive (false);
@@ -258,13 +258,13 @@ public class DaysScene : Scene {
 			// show thanks menu after user gave review or feedback
 			if (GameState.Instance.me.showRewardMsgForRating != 0)
 			{
-				if (GameState.Instance.me.showRewardMsgForRating == 2)
+				if (GameState.Instance.me.showRewardMsgForRating == GameState.SHOW_REWARD_MSG_FOR_FEEDBACK)
 				{
 					MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveFeedbackDiamonds,100);
 				}
-				else if (GameState.Instance.me.showRewardMsgForRating == 1)
+				else if (GameState.Instance.me.showRewardMsgForRating == GameState.SHOW_REWARD_MSG_FOR_RATING)
 				{
-					MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds,100);
+					MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.GiveRatingDiamonds,GameState.GIVE_RATING_DIAMOND_REWARD);
 				}
 			}
 
@@ -384,7 +384,7 @@ public class DaysScene : Scene {
 
 	private void InitMapSprites () {
 		int unlockedDay = GameState.Instance.me.unlockedDay;
-		for (int i = 0; i < 300; i++) {
+		for (int i = 0; i < GameState.DAY_COUNT; i++) {
 			DayConfig dayConfig = DayCollection.dayConfigs[i];
 
 			DaySprite daySprite = null;
@@ -740,7 +740,7 @@ public class DaysScene : Scene {
 	}
 
 	private int GetGachaCount() {
-		int count = ((GameState.Instance.me.zeny / 10000) + (GameState.Instance.me.diamond / 200));
+		int count = ((GameState.Instance.me.zeny / GameState.REGULAR_HIRE_ZENY_COST) + (GameState.Instance.me.diamond / GameState.SPECIAL_HIRE_DIAMOND_COST));
 		return count;
 	}
 
@@ -826,11 +826,11 @@ public class DaysScene : Scene {
 	}
 
 	public void OnInvitedFriend () {
-		if (GameState.Instance.me.invitedFriends.Count >= 100) {
+		if (GameState.Instance.me.invitedFriends.Count >= GameState.INVITE_FRIEND_REWARD_LIMIT) {
 			friendDiamondSprite.gameObject.SetActive (false);
-			MenuManager.Instance.purchaseDiamondMenu.invitedFriendsCountLabel.text = "("+100+"/"+100+")";
+			MenuManager.Instance.purchaseDiamondMenu.invitedFriendsCountLabel.text = "("+GameState.INVITE_FRIEND_REWARD_LIMIT+"/"+GameState.INVITE_FRIEND_REWARD_LIMIT+")";
 		} else {
-			MenuManager.Instance.purchaseDiamondMenu.invitedFriendsCountLabel.text = "("+GameState.Instance.me.invitedFriends.Count+"/"+100+")";
+			MenuManager.Instance.purchaseDiamondMenu.invitedFriendsCountLabel.text = "("+GameState.Instance.me.invitedFriends.Count+"/"+GameState.INVITE_FRIEND_REWARD_LIMIT+")";
 		}
 	}
 
@@ -855,11 +855,11 @@ public class DaysScene : Scene {
 		}
 		
 		if (confirmMenuType == ConfirmMenuType.ConfirmRegularHire) {
-			GameState.Instance.me.SetZeny(GameState.Instance.me.zeny - 10000);
+			GameState.Instance.me.SetZeny(GameState.Instance.me.zeny - GameState.REGULAR_HIRE_ZENY_COST);
 			GameState.Instance.me.HireGacha(gachaConfigId);
 			GameState.Instance.SaveDataToServer(0, true);
 		} else {
-			GameState.Instance.me.SetDiamond (GameState.Instance.me.diamond - 200);
+			GameState.Instance.me.SetDiamond (GameState.Instance.me.diamond - GameState.SPECIAL_HIRE_DIAMOND_COST);
 			GameState.Instance.me.HireGacha (gachaConfigId);
 			GameState.Instance.askedToOverwriteData = false;
 			GameState.Instance.SaveDataToServer (1, true);
