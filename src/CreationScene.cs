@@ -80,7 +80,7 @@ public class CreationScene : Scene
 
     #region Selections
     public void OnMaleButtonClicked(bool isClicked) {
-        genderSelected = 1;
+        genderSelected = GameState.MALE;
         maleSelectedGO.SetActive(true);
         maleShadowGO.SetActive(false);
         maleButton.interactable = false;
@@ -94,12 +94,12 @@ public class CreationScene : Scene
         femaleButtonSprite.color = new Color(1f, 1f, 1f, 1f);
 
         if(isClicked) {
-            MenuManager.Instance.confirmMenu.ShowMenu(ConfirmMenuType.ConfirmCreation, 1, true);
+            MenuManager.Instance.confirmMenu.ShowMenu(ConfirmMenuType.ConfirmCreation, GameState.MALE, true);
         }
     }
 
     public void OnFemaleButtonClicked(bool isClicked) {
-        genderSelected = 0;
+        genderSelected = GameState.FEMALE;
         femaleSelectedGO.SetActive(true);
         femaleShadowGO.SetActive(false);
         femaleButton.interactable = false;
@@ -113,7 +113,7 @@ public class CreationScene : Scene
         maleButtonSprite.color = new Color(1f, 1f, 1f, 1f);
 
         if (isClicked) {
-            MenuManager.Instance.confirmMenu.ShowMenu(ConfirmMenuType.ConfirmCreation, 0, true);
+            MenuManager.Instance.confirmMenu.ShowMenu(ConfirmMenuType.ConfirmCreation, GameState.FEMALE, true);
         }
     }
 
@@ -123,7 +123,7 @@ public class CreationScene : Scene
 
     public void ConfirmCreateCharacter() {
         GameState.Instance.me.SetPlayerGender(genderSelected);
-        if (genderSelected == 1) {
+        if (genderSelected == GameState.MALE) {
             GameState.Instance.me.EquipGacha(GachaConfigId.PartTimer);
         } else {
             GameState.Instance.me.EquipGacha(GachaConfigId.PartTimeGirl);
