@@ -160,8 +160,7 @@ public class TutorialManager : MonoBehaviour {
 				arrowSprite.gameObject.SetActive(true);
 				GameObject root = GameObject.Find((string)tutorialConfig.pointData);
 				if(root != null) {
-					Vector2 gd = (Vector2)root.transform.position;
-					arrowPosition = (Vector3)gd;
+					arrowPosition = (Vector2)root.transform.position;
 				}
 				
 				break;
