@@ -389,11 +389,11 @@ public class TutorialManager : MonoBehaviour {
 		} else {
 			dialogueText.rectTransform.offsetMin = new Vector2(30f, 30f);
 		}
-		float bgWidthBuffer = bgHeight + 75;
-		dialogueBg.GetComponent<RectTransform>().sizeDelta = new Vector2(dialogueBg.GetComponent<RectTransform>().sizeDelta.x, bgWidthBuffer);
+		float bufferedBgHeight = bgHeight + 75;
+		dialogueBg.GetComponent<RectTransform>().sizeDelta = new Vector2(dialogueBg.GetComponent<RectTransform>().sizeDelta.x, bufferedBgHeight);
 
 		if(dialogueBgPosition == 1) {
-			dialogueBg.GetComponent<RectTransform>().anchoredPosition = new Vector3(dialogueBg.GetComponent<RectTransform>().anchoredPosition.x, dialogueBgPosition1.GetComponent<RectTransform>().anchoredPosition.y + bgWidthBuffer, 0f);
+			dialogueBg.GetComponent<RectTransform>().anchoredPosition = new Vector3(dialogueBg.GetComponent<RectTransform>().anchoredPosition.x, dialogueBgPosition1.GetComponent<RectTransform>().anchoredPosition.y + bufferedBgHeight, 0f);
 		} else if(dialogueBgPosition == 2) {
 			dialogueBg.GetComponent<RectTransform>().anchoredPosition = dialogueBgPosition2.GetComponent<RectTransform>().anchoredPosition;
 		} else {
