@@ -740,8 +740,7 @@ public class DaysScene : Scene {
 	}
 
 	private int GetGachaCount() {
-		int count = ((GameState.Instance.me.zeny / GameState.REGULAR_HIRE_ZENY_COST) + (GameState.Instance.me.diamond / GameState.SPECIAL_HIRE_DIAMOND_COST));
-		return count;
+		return (GameState.Instance.me.zeny / GameState.REGULAR_HIRE_ZENY_COST) + (GameState.Instance.me.diamond / GameState.SPECIAL_HIRE_DIAMOND_COST);
 	}
 
 	public void ShowConfirmUpgrade (UpgradePanel upgradePanel) {
