@@ -1,6 +1,6 @@
 /*
  * Builds the static table that maps a tutorial phase id to its TutorialConfig, which sets the
- * overlay kind, picture, colours, canvas material, pointer arrow, text keys and any board setup
+ * overlay kind, picture, colours, candy picture, pointer arrow, text keys and any board setup
  * for that step. The table is a static field filled in Awake, so readers see null before Awake
  * runs, and a second TutorialCollection replaces the table with a new one. Base phases use ids 0
  * to 24 and 28. Three seasonal events each add four more phases under ids taken from
@@ -23,18 +23,18 @@ public class TutorialCollection : MonoBehaviour {
 
 	void Awake() {
 		// Fills the texture slot of steps that pair it with blockerOpacity and bgColor. Steps with a
-		// picture pair their path with 1 and textColor instead.
+		// picture pair their path with 1 and pictureBgColor instead.
 		string blankTextureUrl = "BLANK_TEXTURE";
 		float blockerOpacity = 154f;
 		// Color takes channels from 0 to 1, and converting to Color32 clamps each channel, so 255
-		// stays 255 and the text colour comes out as opaque white.
-		Color32 textColor = new Color(255, 255, 255, 255);
+		// stays 255 and the colour comes out as opaque white.
+		Color32 pictureBgColor = new Color(255, 255, 255, 255);
 		// Reuses blockerOpacity as the alpha: 154 / 255 is about 0.60, which gives black at about 60%
 		// opacity and converts back to a Color32 alpha of 154.
 		Color32 bgColor = new Color(0, 0, 0, blockerOpacity / 255f);
-		string canvasRoot = "Materials/Tutorial/candy_1";
-		string arrowCanvasRoot = "Materials/Tutorial/candy_2";
-		string arrowCanvasRoot2 = "Materials/Tutorial/candy_3";
+		string candyTexture1 = "Materials/Tutorial/candy_1";
+		string candyTexture2 = "Materials/Tutorial/candy_2";
+		string candyTexture3 = "Materials/Tutorial/candy_3";
 		// One zero-length array shared by every step that passes it. Steps 14 through 24 pass null
 		// in that slot instead.
 		TilePoint[] noClickableTiles = new TilePoint[]{};
@@ -61,7 +61,7 @@ public class TutorialCollection : MonoBehaviour {
 		// entries leave it out.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
-			canvasRoot, 
+			candyTexture1, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, key0, null, 
 			defaultTile, noClickableTiles, null, 
 			new TileConfigId[] {TileConfigId.Coffee, TileConfigId.Onigiri, TileConfigId.Juice})
@@ -81,11 +81,11 @@ public class TutorialCollection : MonoBehaviour {
 		setTile1.Add(new TilePoint(2, 0), TileConfigId.Coffee);
 		setTile1.Add(new TilePoint(2, 1), TileConfigId.Coffee);
 		setTile1.Add(new TilePoint(2, 2), TileConfigId.Sandwich);
-		// A frame step: the picture path is followed by 1 and textColor, and the arrow slot takes
+		// A frame step: the picture path is followed by 1 and pictureBgColor, and the arrow slot takes
 		// the TilePoint (2,1).
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_3gem", 1, textColor,
-			canvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_3gem", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key1, tip1,
 			null, clickableTiles1, setTile1)
@@ -98,7 +98,7 @@ public class TutorialCollection : MonoBehaviour {
 		string tip2 = "TUTORIAL_TIP_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
-			arrowCanvasRoot2, 
+			candyTexture3, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key2, tip2,
 			null, noClickableTiles, null)
@@ -120,8 +120,8 @@ public class TutorialCollection : MonoBehaviour {
 		setTile3.Add(new TilePoint(1, 0), TileConfigId.Sandwich);
 		setTile3.Add(new TilePoint(3, 0), TileConfigId.Sandwich);
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_4gem", 1, textColor,
-			canvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_4gem", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 2), 1, 
 			key3, tip3,
 			null, clickableTiles3, setTile3)
@@ -131,11 +131,11 @@ public class TutorialCollection : MonoBehaviour {
 		// tutorial 4: Game Tips
 		tutorialPhaseId = 4;
 		string key4 = "TUTORIAL_DESC_5";
-		// A modal step that still has a picture and a tile arrow, so it uses textColor and 1
+		// A modal step that still has a picture and a tile arrow, so it uses pictureBgColor and 1
 		// rather than the blank-texture pairing.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot2, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture3, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key4, null,
 			null, noClickableTiles, null)
@@ -159,8 +159,8 @@ public class TutorialCollection : MonoBehaviour {
 			{new TilePoint(5, 0), TileConfigId.Coffee},
 		};
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_match4", 1, textColor,
-			arrowCanvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_match4", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key5, null,
 			null, clickableTiles5, setTile5)
@@ -172,7 +172,7 @@ public class TutorialCollection : MonoBehaviour {
 		string key6 = "TUTORIAL_DESC_7";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
-			canvasRoot, 
+			candyTexture1, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key6, null,
 			null, noClickableTiles, null)
@@ -199,8 +199,8 @@ public class TutorialCollection : MonoBehaviour {
 		// TilePoint there and NoShow steps put null. This step also passes the second preset
 		// board.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_goal", 1, textColor,
-			canvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_goal", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Top, "GameGoal", 1, key8, null,
 			tile8, noClickableTiles, null)
 		);
@@ -220,8 +220,8 @@ public class TutorialCollection : MonoBehaviour {
 		setTile9.Add(new TilePoint(3, 0), TileConfigId.Juice);
 		setTile9.Add(new TilePoint(4, 0), TileConfigId.Juice);
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_match5", 1, textColor,
-			arrowCanvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_match5", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 2), 1, 
 			key9, null,
 			null, clickableTiles9, setTile9)
@@ -232,8 +232,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 10;
 		string key10 = "TUTORIAL_DESC_10";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match5_2", 1, textColor,
-			arrowCanvasRoot2, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match5_2", 1, pictureBgColor,
+			candyTexture3, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key10, null,
 			null, noClickableTiles, null)
@@ -261,8 +261,8 @@ public class TutorialCollection : MonoBehaviour {
 		setTile11.Add(new TilePoint(2, 2), TileConfigId.Juice);
 		setTile11.Add(new TilePoint(3, 2), TileConfigId.Coffee);
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_trigger_5", 1f, textColor,
-			canvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_trigger_5", 1f, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			key11, tip11,
 			null, clickableTiles11, setTile11)
@@ -273,7 +273,7 @@ public class TutorialCollection : MonoBehaviour {
 		string key12 = "TUTORIAL_DESC_12";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
-			canvasRoot, 
+			candyTexture1, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key12, null,
 			null, noClickableTiles, null)
@@ -290,8 +290,8 @@ public class TutorialCollection : MonoBehaviour {
 		// direction, target name and the integer after the target (2 here, 1 in the next two). All
 		// three pass null for board, clickable tiles and forced tiles.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, textColor,
-			canvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "UpgradeButtonNav", 2, 
 			key14, null,
 			null, null, null)
@@ -301,8 +301,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 15;
 		string key15 = "TUTORIAL_DESC_13";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade_coffee", 1, textColor,
-			arrowCanvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade_coffee", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Top, "UpgradeButton1", 1, 
 			key15, null,
 			null, null, null)
@@ -312,8 +312,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 16;
 		string key16 = "TUTORIAL_DESC_13";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_confirm_upgrade", 1, textColor,
-			arrowCanvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_confirm_upgrade", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Top, "ConfirmUpgradeButton", 1, 
 			key16, null,
 			null, null, null)
@@ -324,7 +324,7 @@ public class TutorialCollection : MonoBehaviour {
 		string key17 = "TUTORIAL_DESC_14";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
 			isModalCanvas, blankTextureUrl, blockerOpacity, bgColor,
-			arrowCanvasRoot2, 
+			candyTexture3, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key17, null,
 			null, null, null)
@@ -340,8 +340,8 @@ public class TutorialCollection : MonoBehaviour {
 		// Phases 19, 20 and 21 likewise share TUTORIAL_DESC_15. Phase 20 is the only step that
 		// passes 3 in the integer slot.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_outfit", 1, textColor,
-			canvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_outfit", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "OutfitButtonNav", 2, 
 			key19, null,
 			null, null, null)
@@ -351,8 +351,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 20;
 		string key20 = "TUTORIAL_DESC_15";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_outfit_2", 1, textColor,
-			arrowCanvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_outfit_2", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "RegularHireButton", 3, 
 			key20, null,
 			null, null, null)
@@ -364,8 +364,8 @@ public class TutorialCollection : MonoBehaviour {
 		string key21 = "TUTORIAL_DESC_15";
 		// A NoShow step with direction Top. All other NoShow steps pass Left.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_outfit_3", 1, textColor,
-			arrowCanvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_outfit_3", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.NoShow, ArrowPointDirection.Top, null, 1, 
 			key21, null,
 			null, null, null)
@@ -376,8 +376,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = 22;
 		string key22 = "TUTORIAL_DESC_16";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_outfit_4", 1, textColor,
-			arrowCanvasRoot2, 
+			isModalCanvas, "Materials/Tutorial/tutorial_outfit_4", 1, pictureBgColor,
+			candyTexture3, 
 			ArrowPointType.NoShow, ArrowPointDirection.Left, null, 1, 
 			key22, null,
 			null, null, null)
@@ -394,8 +394,8 @@ public class TutorialCollection : MonoBehaviour {
 		// Same picture, arrow and target as phase 14, but with its own text key. No entries are
 		// added for ids 25 through 27.
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, textColor,
-			canvasRoot, 
+			isFrameCanvas, "Materials/Tutorial/tutorial_upgrade", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTransform, ArrowPointDirection.Bottom, "UpgradeButtonNav", 2, 
 			key24, null,
 			null, null, null)
@@ -410,8 +410,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_1;
 		string pumpkinKey1 = "HALLOWEEN_TUTORIAL_1";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			canvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			pumpkinKey1, null,
 			null, noClickableTiles, null)
@@ -419,8 +419,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_2;
 		string pumpkinKey2 = "HALLOWEEN_TUTORIAL_2";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			pumpkinKey2, null,
 			null, noClickableTiles, null)
@@ -428,8 +428,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.PUMPKIN_TUTORIAL_ID_3;
 		string pumpkinKey3 = "HALLOWEEN_TUTORIAL_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot2, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture3, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			pumpkinKey3, null,
 			null, noClickableTiles, null)
@@ -441,8 +441,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_1;
 		string candyCaneKey1 = "XMAS_TUTORIAL_1";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			canvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			candyCaneKey1, null,
 			null, noClickableTiles, null)
@@ -450,8 +450,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_2;
 		string candyCaneKey2 = "XMAS_TUTORIAL_2";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			candyCaneKey2, null,
 			null, noClickableTiles, null)
@@ -459,8 +459,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.CANDY_CANE_TUTORIAL_ID_3;
 		string candyCaneKey3 = "XMAS_TUTORIAL_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot2, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture3, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			candyCaneKey3, null,
 			null, noClickableTiles, null)
@@ -472,8 +472,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_1;
 		string easterKey1 = "EASTER_TUTORIAL_1";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			canvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture1, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			easterKey1, null,
 			null, noClickableTiles, null)
@@ -481,8 +481,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_2;
 		string easterKey2 = "EASTER_TUTORIAL_2";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture2, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			easterKey2, null,
 			null, noClickableTiles, null)
@@ -490,8 +490,8 @@ public class TutorialCollection : MonoBehaviour {
 		tutorialPhaseId = TutorialManager.EASTER_TUTORIAL_ID_3;
 		string easterKey3 = "EASTER_TUTORIAL_3";
 		tutorialConfigs.Add(tutorialPhaseId, new TutorialConfig (
-			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, textColor,
-			arrowCanvasRoot2, 
+			isModalCanvas, "Materials/Tutorial/tutorial_match4_2", 1, pictureBgColor,
+			candyTexture3, 
 			ArrowPointType.PointTile, ArrowPointDirection.Left, new TilePoint(2, 1), 1, 
 			easterKey3, null,
 			null, noClickableTiles, null)
