@@ -128,7 +128,7 @@ public class CreationScene : Scene
         } else {
             GameState.Instance.me.EquipGacha(GachaConfigId.PartTimeGirl);
         }
-        GameState.Instance.SaveDataToServer(0, true);
+        GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
         GameState.Instance.GoToScene(GameState.Instance.daysScene);
     }
     #endregion

@@ -731,7 +731,7 @@ public class DaysScene : Scene {
 				hasRewardToShow = true;
 				MenuManager.Instance.syderexRewardMenu.ShowMenu(achievementConfigId);
 				GameState.Instance.me.SetShownSyderexAchievement(achievementConfigId);
-				GameState.Instance.SaveDataToServer(0, true);
+				GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 				return true;
 			}
 		}
@@ -784,7 +784,7 @@ public class DaysScene : Scene {
 			TutorialManager.Instance.ShowStageTutorial(17, true);
 			MenuManager.Instance.confirmUpgradeMenu.closeButton.interactable = true;
 			GameState.Instance.me.SetTutorialStage(19);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 	}
 
@@ -856,12 +856,12 @@ public class DaysScene : Scene {
 		if (confirmMenuType == ConfirmMenuType.ConfirmRegularHire) {
 			GameState.Instance.me.SetZeny(GameState.Instance.me.zeny - GameState.REGULAR_HIRE_ZENY_COST);
 			GameState.Instance.me.HireGacha(gachaConfigId);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		} else {
 			GameState.Instance.me.SetDiamond (GameState.Instance.me.diamond - GameState.SPECIAL_HIRE_DIAMOND_COST);
 			GameState.Instance.me.HireGacha (gachaConfigId);
 			GameState.Instance.askedToOverwriteData = false;
-			GameState.Instance.SaveDataToServer (1, true);
+			GameState.Instance.SaveDataToServer (SaveDataType.IRREPLACEABLE, true);
 		}
 
 		ShowGachaResultMenu (gachaConfigId, confirmMenuType);
@@ -895,7 +895,7 @@ public class DaysScene : Scene {
 		MenuManager.Instance.thanksMenu.ShowMenu(ThanksEnum.PurchaseDiamonds, IAPCollection.iapConfigs[iapConfigId].diamondValue);
 
 		GameState.Instance.askedToOverwriteData = false;
-		GameState.Instance.SaveDataToServer (1, true);
+		GameState.Instance.SaveDataToServer (SaveDataType.IRREPLACEABLE, true);
 	}
 
 	// callback
@@ -917,7 +917,7 @@ public class DaysScene : Scene {
 		if (TutorialManager.Instance.currentTutorial == 21) {
 			TutorialManager.Instance.tutorialPanel.gameObject.SetActive(false);
 			GameState.Instance.me.SetTutorialStage(24);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 			confirmMenuType = ConfirmMenuType.None;
 		}
 		
@@ -1098,7 +1098,7 @@ public class DaysScene : Scene {
 		}
 		GameState.Instance.me.HireGacha(gachaConfigId);
 		MenuManager.Instance.gachaResultMenu.ShowMenu (gachaConfigId, false, new GachaResultMenu.OnHireGachaDelegate(OnHireGacha), ConfirmMenuType.None);
-		GameState.Instance.SaveDataToServer (0, true);
+		GameState.Instance.SaveDataToServer (SaveDataType.USER, true);
 	}
 
 	public void DoFriendsButtonClick () {
@@ -1191,7 +1191,7 @@ public class DaysScene : Scene {
 			MenuManager.Instance.upgradeMenu.ShowMenu(TileConfigId.SteamedBun, false);
 			TutorialManager.Instance.ShowStageTutorial(28, true);
 			GameState.Instance.me.SetTutorialStage(-1);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 			EnableButtons(true);
 			CheckShowBannerAd();
 		} else {

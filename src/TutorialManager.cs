@@ -86,7 +86,7 @@ public class TutorialManager : MonoBehaviour {
 				} else {
 					currentTutorial = -1;
 					GameState.Instance.me.SetTutorialStage(19);
-					GameState.Instance.SaveDataToServer(0);
+					GameState.Instance.SaveDataToServer(SaveDataType.USER);
 				}
 			} else if(GameState.Instance.me.tutorialStage == 19 && GameState.Instance.me.unlockedDay == 4) {
 				if(GameState.Instance.me.GetGachaCount(GachaConfigId.TempStaff) == 0) {
@@ -96,7 +96,7 @@ public class TutorialManager : MonoBehaviour {
 				} else {
 					currentTutorial = -1;
 					GameState.Instance.me.SetTutorialStage(24);
-					GameState.Instance.SaveDataToServer(0);
+					GameState.Instance.SaveDataToServer(SaveDataType.USER);
 				}
 			} else if(GameState.Instance.me.tutorialStage == 24 && GameState.Instance.me.unlockedDay == 9) {
 				if(GameState.Instance.me.GetTileLevel(TileConfigId.SteamedBun) == -1) {
@@ -106,7 +106,7 @@ public class TutorialManager : MonoBehaviour {
 				} else {
 					currentTutorial = -1;
 					GameState.Instance.me.SetTutorialStage(-1);
-					GameState.Instance.SaveDataToServer(0);
+					GameState.Instance.SaveDataToServer(SaveDataType.USER);
 				}
 			}
 		} else if(GameState.Instance.currentScene.sceneName == "Match3") {
@@ -310,7 +310,7 @@ public class TutorialManager : MonoBehaviour {
 		
 		if(isSaveData){
 			OnNextClick();
-			GameState.Instance.SaveDataToServer(0, isSaveServer);  
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, isSaveServer);  
 		}
 	}
 
@@ -362,15 +362,15 @@ public class TutorialManager : MonoBehaviour {
 		} else if(currentTutorial == PUMPKIN_TUTORIAL_ID_3) {
 			GameState.Instance.match3Scene.EnableButtons(true);
 			GameState.Instance.me.SetHasShownPumpkin2016(true);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		} else if(currentTutorial == CANDY_CANE_TUTORIAL_ID_3) {
 			GameState.Instance.match3Scene.EnableButtons(true);
 			GameState.Instance.me.SetHasShownCandyCane2016(true);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		} else if(currentTutorial == EASTER_TUTORIAL_ID_3) {
 			GameState.Instance.match3Scene.EnableButtons(true);
 			GameState.Instance.me.SetHasShownEaster2017(true);
-			GameState.Instance.SaveDataToServer(0, true);
+			GameState.Instance.SaveDataToServer(SaveDataType.USER, true);
 		}
 
 		ShowStageTutorial(currentTutorial + 1);
