@@ -30,7 +30,7 @@ public class CandyCaneEventMenu : Menu {
 				if (i == 0) {
 					panel = candyCanePanelPrefab.GetComponent<CandyCaneEventPanel>();
 				} else {
-					GameObject go = (GameObject)Instantiate(candyCanePanelPrefab);
+					GameObject go = Instantiate(candyCanePanelPrefab);
 					panel = go.GetComponent<CandyCaneEventPanel>();
 					panel.transform.SetParent(panelHolder.transform);
 				}

@@ -67,7 +67,7 @@ public class EasterEventMenu : Menu
 				}
 				else
 				{
-					GameObject easterEventPanelObj = (GameObject)Instantiate(easterPanelPrefab);
+					GameObject easterEventPanelObj = Instantiate(easterPanelPrefab);
 					easterEventPanel = easterEventPanelObj.GetComponent<EasterEventPanel>();
 					easterEventPanel.transform.SetParent(panelHolder.transform);
 				}

@@ -58,7 +58,7 @@ public class FriendsMenu : Menu {
 			}
 			else
 			{
-				GameObject obj = (GameObject) Object.Instantiate(friendPanelPrefab);
+				GameObject obj = Object.Instantiate(friendPanelPrefab);
 				friendPanel = obj.GetComponent<FriendPanel>();
 				friendPanel.transform.SetParent(inviteScrollPanel.transform);
 			}

@@ -52,7 +52,7 @@ public class GachaMenu : Menu {
 				}
 				else
 				{
-					GameObject gachaPanelObj = (GameObject) Object.Instantiate(this.gachaPanelPrefab);
+					GameObject gachaPanelObj = Object.Instantiate(this.gachaPanelPrefab);
 					gachaPanel = gachaPanelObj.GetComponent<GachaPanel>();
 					gachaPanel.transform.SetParent(this.scrollPanel.transform);
 				}
