@@ -1517,8 +1517,7 @@ public class SaveManager : MonoBehaviour
 			powerup["count"].AsInt = entry.Value;
 			powerupsArray.Add(powerup);
 		}
-		string value = powerupsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_POWERUPS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_POWERUPS, powerupsArray.ToString());
 	}
 	
 	/// <summary>
@@ -1756,8 +1755,7 @@ public class SaveManager : MonoBehaviour
 			result = entry.Key;
 			jsonArray.Add(result);
 		}
-		string value = jsonArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_INVITED_FRIENDS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_INVITED_FRIENDS, jsonArray.ToString());
 	}
 	
 	/// <summary>
@@ -1791,8 +1789,7 @@ public class SaveManager : MonoBehaviour
 			playerOutfit["status"].AsInt = entry.Value;
 			playerOutfitsArray.Add(playerOutfit);
 		}
-		string value = playerOutfitsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_OUTFITS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_OUTFITS, playerOutfitsArray.ToString());
 	}
 	
 	/// <summary>
@@ -1829,8 +1826,7 @@ public class SaveManager : MonoBehaviour
 			playerGacha["status"].AsInt = entry.Value.status;
 			playerGachasArray.Add(playerGacha);
 		}
-		string value = playerGachasArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_GACHAS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_GACHAS, playerGachasArray.ToString());
 	}
 	
 	/// <summary>
@@ -1865,8 +1861,7 @@ public class SaveManager : MonoBehaviour
 			result = entry.Key.ToString();
 			playerThreeStarRewardsArray.Add(result);
 		}
-		string value = playerThreeStarRewardsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_THREE_STAR_REWARDS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_THREE_STAR_REWARDS, playerThreeStarRewardsArray.ToString());
 	}
 	
 	/// <summary>
@@ -1901,8 +1896,7 @@ public class SaveManager : MonoBehaviour
 			playerEnergyRequest["req_avail_time"].AsInt = entry.Value;
 			playerEnergyRequestsArray.Add(playerEnergyRequest);
 		}
-		string value = playerEnergyRequestsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_ENERGY_REQUESTS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_ENERGY_REQUESTS, playerEnergyRequestsArray.ToString());
 	}
 	
 	/// <summary>
@@ -1950,8 +1944,7 @@ public class SaveManager : MonoBehaviour
 			}
 			roadBlockDatasArray.Add(roadBlockData);
 		}
-		string value = roadBlockDatasArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_ROAD_BLOCK_DATAS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_ROAD_BLOCK_DATAS, roadBlockDatasArray.ToString());
 	}
 	
 	/// <summary>
@@ -1994,8 +1987,7 @@ public class SaveManager : MonoBehaviour
 			achievement["collected"].AsBool = entry.Value;
 			achievementsArray.Add(achievement);
 		}
-		string value = achievementsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_ACHIEVEMENTS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYER_ACHIEVEMENTS, achievementsArray.ToString());
 	}
 	
 	/// <summary>
@@ -2028,8 +2020,7 @@ public class SaveManager : MonoBehaviour
 			redeem["p_id"].AsInt = entry.Key;
 			redeemsArray.Add(redeem);
 		}
-		string value = redeemsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PUMPKIN_2016_REDEEMS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PUMPKIN_2016_REDEEMS, redeemsArray.ToString());
 	}
 	
 	public static Dictionary<int, bool> GetCandyCane2016Redeems(string localSaveId)
@@ -2054,8 +2045,7 @@ public class SaveManager : MonoBehaviour
 			redeem["p_id"].AsInt = entry.Key;
 			redeemsArray.Add(redeem);
 		}
-		string value = redeemsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_CANDY_CANE_2016_REDEEMS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_CANDY_CANE_2016_REDEEMS, redeemsArray.ToString());
 	}
 	
 	public static Dictionary<int, bool> GetEaster2017Redeems(string localSaveId)
@@ -2080,8 +2070,7 @@ public class SaveManager : MonoBehaviour
 			redeem["p_id"].AsInt = entry.Key;
 			redeemsArray.Add(redeem);
 		}
-		string value = redeemsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_EASTER_2017_REDEEMS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_EASTER_2017_REDEEMS, redeemsArray.ToString());
 	}
 	
 	/// <summary>
@@ -2111,8 +2100,7 @@ public class SaveManager : MonoBehaviour
 			achievement["shown"].AsBool = entry.Value;
 			achievementsArray.Add(achievement);
 		}
-		string value = achievementsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_SHOWN_SYDEREX_ACHIEVEMENTS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_SHOWN_SYDEREX_ACHIEVEMENTS, achievementsArray.ToString());
 	}
 
 	/// <summary>
@@ -2150,8 +2138,7 @@ public class SaveManager : MonoBehaviour
 			result = entry.Key.ToString();
 			playedLevelsArray.Add(result);
 		}
-		string value = playedLevelsArray.ToString();
-		ObscuredPrefs.SetString(localSaveId + KEY_PLAYED_LEVELS, value);
+		ObscuredPrefs.SetString(localSaveId + KEY_PLAYED_LEVELS, playedLevelsArray.ToString());
 	}
 	
 	/// <summary>
