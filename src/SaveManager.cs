@@ -1447,8 +1447,8 @@ public class SaveManager : MonoBehaviour
 	
 	/// <summary>
 	/// Missing energy reads as 5, and missing capacity also reads as 5, so a fresh slot reports
-	/// energy 5 of 5. LoadDataFromJson does not use this fallback when it takes the lower of the
-	/// two amounts.
+	/// energy 5 of 5. LoadDataFromJson uses this fallback too when it takes the lower of the two
+	/// amounts.
 	/// </summary>
 	public static int GetPlayerEnergy(string localSaveId)
 	{
